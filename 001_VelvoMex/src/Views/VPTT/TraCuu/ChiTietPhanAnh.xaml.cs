@@ -1,0 +1,29 @@
+using VelvoMex.Api;
+using VelvoMex.Api.Service;
+using VelvoMex.Api.Service.CAccount;
+using VelvoMex.Api.Service.VPTT.TraCuu;
+using VelvoMex.Models._Users.VPTT;
+using VelvoMex.ViewModels.VPTT.TraCuu;
+using VelvoMex.Views.Cms;
+using System.Net.Http;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace VelvoMex.Views.VPTT.TraCuu
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ChiTietPhanAnh : ContentPage
+    {
+        /// <summary>
+        /// Only loads the XAML; the BindingContext (IsLoadShimmer, ChitietVP, commands) is not set
+        /// here and must be assigned by whoever creates the page.
+        /// </summary>
+        public ChiTietPhanAnh()
+        {
+            // Builds the XAML tree, so named elements such as ListPhanAnh exist only after this
+            // call.
+            InitializeComponent();
+        }
+    }
+}
