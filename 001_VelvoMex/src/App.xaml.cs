@@ -4,6 +4,7 @@ using Xamarin.Forms.Xaml;
 using VelvoMex.Services;
 using Prism;
 using Prism.Navigation;
+using Prism.Ioc;
 using System.Linq;
 using Microsoft.AppCenter;
 using PushNotifyLocal.Plugin;
@@ -59,6 +60,67 @@ namespace VelvoMex
             await NavigationService.NavigateAsync($"/MenuLeft/NavigationPage/{_homePage}");
         }
         
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.Register<Commons.ICommon, Commons.Common>();
+            containerRegistry.Register<Commons.Settings.IAppSettings, Commons.Settings.AppSettings>();
+            containerRegistry.RegisterForNavigation<NavigationPage>();
+            containerRegistry.RegisterForNavigation<Views.MenuLeft.MenuLeft, ViewModels.Menuleft.MenuLeftViewModel>();
+            containerRegistry.RegisterForNavigation<Views.HomePage.VelroVel, ViewModels.MainPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.HomePage.VelroVel_Old>();
+            containerRegistry.RegisterForNavigation<Views.HomePage.Pribefen, ViewModels.HomePage.Quan8ViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Notification.ListNotificationView>();
+            containerRegistry.RegisterForNavigation<Views.Notification.SettingNotificationView>();
+            containerRegistry.RegisterForNavigation<Views.ButSo.SoDienThoai>();
+            containerRegistry.RegisterForNavigation<Views.ButSo.MaXacThuc, ViewModels.ButSo.SoDienThoaiViewModel>();
+            containerRegistry.RegisterForNavigation<Views.ButSo.ButSo>();
+            containerRegistry.RegisterForNavigation<Views.VPTT.ViPhamHome>();
+            containerRegistry.RegisterForNavigation<Views.VPTT.BaoCaoViPham.LoaiViPham>();
+            containerRegistry.RegisterForNavigation<Views.VPTT.BaoCaoViPham.ViPhamTratTu>();
+            containerRegistry.RegisterForNavigation<Views.VPTT.BaoCaoViPham.PhanAnhHoSo>();
+            containerRegistry.RegisterForNavigation<Views.VPTT.TraCuu.ViPhamDaGui>();
+            containerRegistry.RegisterForNavigation<Views.VPTT.TraCuu.TraCuuViPham>();
+            containerRegistry.RegisterForNavigation<Views.VPTT.TraCuu.ChiTietPhanAnh>();
+            containerRegistry.RegisterForNavigation<Views.DangKySuaChua.DangKySuaChuaHomeView>();
+            containerRegistry.RegisterForNavigation<Views.DangKySuaChua.AddDangKySuaChuaView>("AddDangKySuaChua");
+            containerRegistry.RegisterForNavigation<Views.DangKySuaChua.TraCuuDKSCView>("TraCuuDKSC");
+            containerRegistry.RegisterForNavigation<Views.DichVuCong.NopHoSo.DKHS_TabMain>();
+            containerRegistry.RegisterForNavigation<Views.DichVuCong.NopHoSo.DangKyHoSo>();
+            containerRegistry.RegisterForNavigation<Views.DichVuCong.NopHoSo.DKHS_DangKyThanhCong>();
+            containerRegistry.RegisterForNavigation<Views.DichVuCong.NopHoSo.DanhGiaDonViDoVe>();
+            containerRegistry.RegisterForNavigation<Views.DichVuCong.NopHoSo.HoSo_ChiTietDaNop>();
+            containerRegistry.RegisterForNavigation<Views.DichVuCong.NopHoSo.DanhSachLinhVuc>();
+            containerRegistry.RegisterForNavigation<Views.Modal.ThanhPhanHSModal>();
+            containerRegistry.RegisterForNavigation<Views.DichVuCong.ListLinhVuc>();
+            containerRegistry.RegisterForNavigation<Views.DichVuCong.ListThuTuc>();
+            containerRegistry.RegisterForNavigation<Views.DonViDoVe.DieuKhoanDangKy>();
+            containerRegistry.RegisterForNavigation<Views.DonViDoVe.DVDV_DangKyDonVi>();
+            containerRegistry.RegisterForNavigation<Views.DonViDoVe.DVDV_List>();
+            containerRegistry.RegisterForNavigation<Views.DonViDoVe.DVDV_DangKyBanVe>();
+            containerRegistry.RegisterForNavigation<Views.DonViDoVe.DVDV_DangKyThanhCong>();
+            containerRegistry.RegisterForNavigation<Views.DonViDoVe.DVDV_ListChuDauTu_DaDangKy>();
+            containerRegistry.RegisterForNavigation<Views.ANTT.ANTTHome>();
+            containerRegistry.RegisterForNavigation<Views.ANTT.TruyNa.TruyNa_ChiTiet, ViewModels.ANTT.TruyNa_ChiTietViewModel>();
+            containerRegistry.RegisterForNavigation<Views.ANTT.TruyNa.BaoTin>();
+            containerRegistry.RegisterForNavigation<Views.ANTT.TuyenTruyen.TuyenTruyen_ChiTiet>();
+            containerRegistry.RegisterForNavigation<Views.ThuTucHanhChinh.DanhSachThuTuc>();
+            containerRegistry.RegisterForNavigation<Views.ThuTucHanhChinh.ChiTietThuTuc>();
+            containerRegistry.RegisterForNavigation<Views.TinTuc.TinTuc_ListView>();
+            containerRegistry.RegisterForNavigation<Views.TinTuc.FilterTinTucView>("FilterTinTuc");
+            containerRegistry.RegisterForNavigation<Views.CuTri.DanhSachYKienCuTri>();
+            containerRegistry.RegisterForNavigation<Views.CuTri.YKienCuTri>();
+            containerRegistry.RegisterForNavigation<Views.CuTri.ChiTietCuTri>();
+            containerRegistry.RegisterForNavigation<Views.TraCuuHS.TraCuuHoSo>();
+            containerRegistry.RegisterForNavigation<Views.TraCuuHS.TraCuuHoSo_DonVi>();
+            containerRegistry.RegisterForNavigation<Services.BarcodeScannerXF.BarCodeView, Services.BarcodeScannerXF.BarCodeViewViewModel>();
+            containerRegistry.RegisterForNavigation<Views.ExtendPage.ViewMedia>();
+            containerRegistry.RegisterForNavigation<Views.ExtendPage.ViewMediaView>("Modal_ViewMedia");
+            containerRegistry.RegisterForNavigation<Views.ThongTinApp.ThongTinUngDung>();
+            containerRegistry.RegisterForNavigation<Views.ThongTinApp.GopY>();
+            containerRegistry.RegisterForNavigation<Views.ThongTinApp.DieuKhoanSuDung>();
+            containerRegistry.RegisterForNavigation<Views.ThongTinApp.ChinhSachBaoMat>();
+        }
+
         protected override void OnStart()
         {
             base.OnStart();

@@ -19,8 +19,13 @@ namespace VelvoMex.Commons
         Task<MediaFile> PickPhoto();
         Task<MediaFile> TakeVideo();
         void Alert(string title, string message, string cancelText);
+        void Alert(string title, string message);
         Task<bool> CheckPermissions(Permission permission, string thongbao);
         void Toast(string message, int time, int viTri, string color = null);
+        void Toast(string message);
+        void Toast(string message, int time, Toast.ToastColor color);
+        void Toast(string message, int time, ToastMessageType type);
+        void Toast(string message, int time, ToastType type);
         object GetValObjDy(object obj, string propertyName);
         void OpenFileDocument(string tenfile, string fileid, string url, string loai, bool isLinkOnline);
         /// <summary>

@@ -66,6 +66,7 @@ namespace VelvoMex.Models
         public DateTime? NgayDuyet { get; set; }
         public string TenNguoiDuyet { get; set; }
         public bool? isDelete { get; set; }  
+        public bool IsHideButton => IDTinhTrang == 1;
 
         /// <summary>
         /// Attachments sent with the report, while LstFileXacMinh holds the files added at

@@ -22,10 +22,11 @@ namespace VelvoMex.ViewModels
         }
 
         /// <summary>
-        /// Raises no change notification. Commands use it only as a re-entrancy guard and must
+        /// Bound from some pages (button IsEnabled). Commands use it as a re-entrancy guard and must
         /// reset it themselves.
         /// </summary>
-        protected bool IsBusy { get; set; }
+        private bool _isBusy;
+        public bool IsBusy { get => _isBusy; set => SetProperty(ref _isBusy, value); }
         protected bool IsPhanTrang { get; set; }
 
         private bool _isLoading;

@@ -13,7 +13,6 @@ using System.Net.Http;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using VelvoMex.Models.VPTT;
-using VelvoMex.Models.DVCTrucTuyen;
 using System.Collections.ObjectModel;
 
 namespace VelvoMex.Services.ApiConnect
@@ -22,13 +21,13 @@ namespace VelvoMex.Services.ApiConnect
     {
         HttpMethodCall _httpMethod { get; } = new HttpMethodCall();
 
-        string Url_Firebase = "https://fcm.googleapis.com/fcm/send";
-        string Url_TraCuuHS = "https://dichvucong.hochiminhcity.gov.vn/icloudgate/version4/restapi/onegate/";
+        string Url_Firebase = ServerAddress.Of("https://fcm.googleapis.com/fcm/send");
+        string Url_TraCuuHS = ServerAddress.Of("https://dichvucong.hochiminhcity.gov.vn/icloudgate/version4/restapi/onegate/");
 
-        string _urlUploadFile = "http://demo.example:9998/App.Q5/WebSite/Support/receiTypeFileFromApp";
-        string _urlUploadImg = "http://demo.example:9998/App.Q5/WebSite/upload.ashx";
-        public string Url_Web = "http://demo.example:9998/App.Q5/WebSite";
-        string Url_TraCuuHS_DV = "http://203.0.113.10/vi-dashboard-api-1.0";
+        string _urlUploadFile = ServerAddress.Of("http://demo.example:9998/App.Q5/WebSite/Support/receiTypeFileFromApp");
+        string _urlUploadImg = ServerAddress.Of("http://demo.example:9998/App.Q5/WebSite/upload.ashx");
+        public string Url_Web = ServerAddress.Of("http://demo.example:9998/App.Q5/WebSite");
+        string Url_TraCuuHS_DV = ServerAddress.Of("http://203.0.113.10/vi-dashboard-api-1.0");
 
         public string androidKeyAppCenter = "YOUR_ANDROID_APPCENTER_SECRET";
         public string iosKeyAppCenter = "YOUR_IOS_APPCENTER_SECRET";
@@ -44,8 +43,8 @@ namespace VelvoMex.Services.ApiConnect
         public string QuanID = "774";
         public string Url_DanhGiaHS = "https://danhgiahailong.hochiminhcity.gov.vn/danhgia/index?MaDonVi=";
         public string Url_DanhGiaCB = "https://danhgiahailong.hochiminhcity.gov.vn/DanhGiaKiosk/Home/DanhSachCanBo/";
-        public const string Url_DB = "http://demo.example:9998/App.Q5/ServiceAPI";
-        const string Url_Api = Url_DB + "/api/";
+        public static readonly string Url_DB = ServerAddress.Of("http://demo.example:9998/App.Q5/ServiceAPI");
+        static readonly string Url_Api = Url_DB + "/api/";
 
         public static string AccessToken = string.Empty;
 
@@ -831,6 +830,8 @@ namespace VelvoMex.Services.ApiConnect
             }
         }
 
+        public Task<ViPham_Like_Result> ViPham_Like_UnLike(string ViPhamID, string Imei, bool isLike) => ViPham_Like_UnLike(ViPhamID, Imei, isLike, false);
+
         public async Task<ViPham_Like_Result> ViPham_GetSoLuotLike_CheckLike(string ViPhamID, string Imei)
         {
             try
@@ -1544,6 +1545,7 @@ namespace VelvoMex.Services.ApiConnect
                 return null;
             }
         }
+        public Task<string> UploadFile(string path) => UploadFile(path, "VPTT", false);
         #endregion
 
         #region Firebase    

@@ -320,7 +320,7 @@ namespace VelvoMex.Services.ApiConnect
                 data.Add("grant_type", "client_credentials");
                 data.Add("client_id", clientId);
                 data.Add("client_secret", signInSecrectKey);
-                string url = "http://demo.example:9998/App/ServiceAPI/getToken";
+                string url = ServerAddress.Of("http://demo.example:9998/App/ServiceAPI/getToken");
                 var response = await PostAsync(url, data);
                 if (!string.IsNullOrEmpty(response.Content))
                 {

@@ -1,6 +1,5 @@
 using VelvoMex.Commons;
 using VelvoMex.Commons.Settings;
-using VelvoMex.Constants;
 using VelvoMex.Models.VPTT;
 using Prism.Navigation;
 using System;

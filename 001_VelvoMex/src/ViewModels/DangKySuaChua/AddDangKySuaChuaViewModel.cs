@@ -163,6 +163,16 @@ namespace VelvoMex.ViewModels.DangKySuaChua
             }
         }
 
+        public ICommand ShowListThanhPhanHS => new Command(async () =>
+        {
+            if (IsBusy || _lstFile == null) return;
+            IsBusy = true;
+            var parameters = new NavigationParameters();
+            parameters.Add("LstFile", new ObservableCollection<DVC_DMFile>(_lstFile.Select(x => new DVC_DMFile { ID = x.ID, TenFile = x.TenFile })));
+            await NavigationService.NavigateAsync(new Uri("NavigationPage/ThanhPhanHSModal", UriKind.Relative), parameters, useModalNavigation: true);
+            IsBusy = false;
+        });
+
         #region Step 2
         public ICommand OnClickActive
         {

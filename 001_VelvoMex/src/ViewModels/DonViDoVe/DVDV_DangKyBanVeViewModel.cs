@@ -1,6 +1,5 @@
 using VelvoMex.Commons;
 using VelvoMex.Commons.Settings;
-using VelvoMex.Commons.StaticStrings;
 using VelvoMex.Models;
 using VelvoMex.Services;
 using FFImageLoading;
@@ -86,7 +85,7 @@ namespace VelvoMex.ViewModels.DonViDoVe
             base.OnNavigatedTo(parameters);
             // The form is filled only on first arrival. Returning from the media viewer keeps what
             // was entered and uploaded.
-            if (parameters.GetNavigationMode() == NavigationMode.New)
+            if (parameters.GetNavigationMode() == Prism.Navigation.NavigationMode.New)
             {
                 string tenThuTuc = (string)parameters["TenThuTuc"];
                 string maThuTuc = (string)parameters["MaThuTuc"];
@@ -233,7 +232,7 @@ namespace VelvoMex.ViewModels.DonViDoVe
             // they stay equal to their index. For example, IDs 0,1,2 with 1 deleted become 0,1.
             if (file != null)
             {
-                int picID = file.PicID;
+                long picID = file.PicID;
                 int pos = file.ID;
                 ListTapTin_Temp.RemoveAt(pos);
                 for (int i = 0; i < ListTapTin_Temp.Count; i++)

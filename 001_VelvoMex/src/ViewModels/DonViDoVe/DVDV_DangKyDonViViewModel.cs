@@ -1,11 +1,7 @@
 using VelvoMex.Commons;
 using VelvoMex.Commons.Settings;
-using VelvoMex.Locations.ViewModels;
-using VelvoMex.Locations.Views;
 using VelvoMex.Models;
 using VelvoMex.Services;
-using VelvoMex.Views.Constructions;
-using VelvoMex.Views.DonViDoVeShow;
 using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
 using Plugin.Media.Abstractions;

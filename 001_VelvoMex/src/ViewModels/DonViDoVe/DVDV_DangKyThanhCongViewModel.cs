@@ -1,6 +1,5 @@
 using VelvoMex.Commons;
 using VelvoMex.Commons.Settings;
-using VelvoMex.Locations.ViewModels;
 using VelvoMex.Models;
 using Prism.Navigation;
 using System;

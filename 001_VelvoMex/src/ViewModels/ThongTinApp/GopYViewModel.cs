@@ -2,6 +2,7 @@ using System;
 using System.Windows.Input;
 using VelvoMex.Commons;
 using VelvoMex.Commons.Settings;
+using Prism.Navigation;
 using VelvoMex.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -57,7 +57,7 @@ namespace VelvoMex.ViewModels.ThuTucHanhChinh
 
             // Data loads only on first arrival, so coming back from a preview or viewer keeps the
             // page as it is. "ThuTucID" must be an int here or the cast throws.
-            if (parameters.GetNavigationMode() == NavigationMode.New)
+            if (parameters.GetNavigationMode() == Prism.Navigation.NavigationMode.New)
             {
                 var id = (int) parameters["ThuTucID"];
                 InitData(id);

@@ -1,5 +1,4 @@
 using VelvoMex.Controls;
-using VelvoMex.Helpers;
 using Prism.Ioc;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

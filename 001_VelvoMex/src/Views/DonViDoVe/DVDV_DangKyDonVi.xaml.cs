@@ -1,12 +1,9 @@
-using VelvoMex.BLL;
-using VelvoMex.BLL.DBConnect;
 using VelvoMex.Converters;
 using VelvoMex.Models;
 using Prism.Services;
 using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using VelvoMex.Resources.Localization;
 using VelvoMex.CustomLayout;
 
 namespace VelvoMex.Views.DonViDoVe

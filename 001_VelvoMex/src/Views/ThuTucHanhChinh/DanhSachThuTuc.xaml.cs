@@ -1,6 +1,5 @@
 using VelvoMex.Models;
 using VelvoMex.Services;
-using VelvoMex.Settings;
 using VelvoMex.ViewModels;
 using Prism.Services;
 using Xamarin.Forms;

@@ -2,7 +2,6 @@ using VelvoMex.Commons;
 using VelvoMex.Commons.Settings;
 using VelvoMex.Models;
 using VelvoMex.Services.ApiConnect;
-using VelvoMex.Utilities;
 using Microsoft.AppCenter.Crashes;
 using Prism.Navigation;
 using System;

@@ -217,7 +217,7 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
         public override void OnNavigatedTo(INavigationParameters parameters)
         {
             base.OnNavigatedTo(parameters);
-            if (parameters.GetNavigationMode() == NavigationMode.Back)
+            if (parameters.GetNavigationMode() == Prism.Navigation.NavigationMode.Back)
                 return;
             GetPhuong();
             GetDsDKSC_DaGui();

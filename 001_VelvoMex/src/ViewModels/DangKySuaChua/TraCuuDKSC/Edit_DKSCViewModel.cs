@@ -1,6 +1,5 @@
 using VelvoMex.Commons;
 using VelvoMex.Commons.Settings;
-using VelvoMex.Constants;
 using VelvoMex.Models;
 using VelvoMex.Models.VPTT;
 using VelvoMex.Services;
@@ -268,7 +267,7 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                 #region Toi Uu
                 if (IsBusy) return;
                 IsBusy = true;
-                int PicID = file.PicID;
+                long PicID = file.PicID;
                 var RemoveFile = LstFile_Temp;
                 if (RemoveFile != null && RemoveFile.ListTapTin != null && RemoveFile.ListTapTin.Count > 0)
                 {

@@ -98,6 +98,14 @@ namespace VelvoMex.ViewModels.VPTT.TraCuu
             set => SetProperty(ref _isQuanTam, value, "IsQuanTam");
         }
 
+        bool _isHienPhanAnh = true;
+        public bool IsHienPhanAnh
+        {
+            get => _isHienPhanAnh;
+            set => SetProperty(ref _isHienPhanAnh, value, "IsHienPhanAnh");
+        }
+        public Command HienPhanAnh => new Command(() => IsHienPhanAnh = !IsHienPhanAnh);
+
         public Command GuiPhanAnhCommand
         {
             get

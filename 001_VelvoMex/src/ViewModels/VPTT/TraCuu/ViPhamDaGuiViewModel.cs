@@ -172,7 +172,7 @@ namespace VelvoMex.ViewModels.VPTT.TraCuu
 
             // Coming back from details or media keeps the current filters and list instead of
             // reloading them.
-            if (parameters.GetNavigationMode() == NavigationMode.Back)
+            if (parameters.GetNavigationMode() == Prism.Navigation.NavigationMode.Back)
             {
                 return;
             }

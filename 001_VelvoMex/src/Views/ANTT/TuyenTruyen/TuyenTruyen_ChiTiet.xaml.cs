@@ -1,4 +1,3 @@
-using VelvoMex.Helpers;
 using VelvoMex.ViewModels;
 using VelvoMex.ViewModels.ANTT.TuyenTruyen;
 using Xamarin.Essentials;

@@ -12,14 +12,18 @@ namespace VelvoMex.Views.DangKySuaChua.TraCuuDKSC
 {
     public partial class DKSC_HenXacMinhView : ContentPage
     {
+        private StackLayout tknc;
+        private Picker PhuongPicker;
+        private Picker DuongPicker;
+        private DatePickerBorderlessCustom tungayHXM;
+        private DatePickerBorderlessCustom denngayHXM;
+        private Label lbl_daxuly;
+        private Label lbl_chuaxuly;
+        private ListView listDKSC;
+
         /// <summary>
         /// Bindings here resolve against the BindingContext set from outside.
         /// </summary>
-        public DKSC_HenXacMinhView()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the whole page in code; the list, shimmer and empty view share row 2 and rely on
         /// bindings to show one at a time.
@@ -263,6 +267,9 @@ namespace VelvoMex.Views.DangKySuaChua.TraCuuDKSC
             listDKSC.SetBinding(VisualElement.IsVisibleProperty, "IsHaveData");
             listDKSC.Behaviors.Add(new InfiniteScrollBehavior());
             mainGrid.Children.Add(listDKSC);
+            var nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            ((Xamarin.Forms.Internals.INameScope)nameScope).RegisterName("listDKSC", listDKSC);
 
             var loading = new Activity_ListView();
             Grid.SetRow(loading, 3);

@@ -73,7 +73,7 @@ namespace VelvoMex.Views.DangKySuaChua.TraCuuDKSC
                 infoStack.Children.Add(attachmentGrid);
 
                 var fileList = new StackLayout { Margin = new Thickness(10, 0) };
-                nameScope.RegisterName("fileDinhKem", fileList);
+                ((INameScope)nameScope).RegisterName("fileDinhKem", fileList);
                 // StyleId is filled with the registered name only when nothing has set it yet, so
                 // a value already present is kept.
                 if (fileList.StyleId == null)
@@ -101,7 +101,7 @@ namespace VelvoMex.Views.DangKySuaChua.TraCuuDKSC
                 infoStack.Children.Add(verifiedGrid);
 
                 var verifiedFileList = new StackLayout { Margin = new Thickness(10, 0) };
-                nameScope.RegisterName("fileDinhKemXM", verifiedFileList);
+                ((INameScope)nameScope).RegisterName("fileDinhKemXM", verifiedFileList);
                 if (verifiedFileList.StyleId == null)
                 {
                     verifiedFileList.StyleId = "fileDinhKemXM";

@@ -3,9 +3,30 @@ using Xamarin.Forms.Xaml;
 
 namespace VelvoMex.Views.DangKySuaChua.TraCuuDKSC
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DKSC_HenXacMinhView : ContentPage
 	{
+		private object LoadItemTemplate() => new bp { root = this, parentValues = new object[] { listDKSC, this } }.LoadDataTemplate();
+
+		private sealed partial class bp
+		{
+			internal DKSC_HenXacMinhView root;
+			internal object[] parentValues;
+		}
+
+		private sealed class bq
+		{
+			internal DKSC_HenXacMinhView root;
+			internal object[] parentValues;
+			internal object LoadDataTemplate() => root.CreateTapTinDinhKiemTemplate().CreateContent();
+		}
+
+		private sealed class br
+		{
+			internal DKSC_HenXacMinhView root;
+			internal object[] parentValues;
+			internal object LoadDataTemplate() => root.CreateTapTinDinhKiemXMTemplate().CreateContent();
+		}
+
 		private DataTemplate CreateTapTinDinhKiemTemplate()
 		{
 			return new DataTemplate(() => CreateTapTinRow("BindingContext.TapTinDinhKiem"));

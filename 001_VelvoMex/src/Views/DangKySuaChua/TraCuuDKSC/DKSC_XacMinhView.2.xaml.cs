@@ -2,7 +2,6 @@ using VelvoMex.Controls;
 using VelvoMex.Converters;
 using VelvoMex.CustomLayout;
 using VelvoMex.CustomLayout.Shimmer;
-using VelvoMex.Resources;
 using VelvoMex.Services.InfiniteScrolling;
 using VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC;
 using Xamarin.Forms;
@@ -10,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace VelvoMex.Views.DangKySuaChua.TraCuuDKSC
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DKSC_XacMinhView : ContentPage
     {
         /// <summary>
@@ -21,11 +19,6 @@ namespace VelvoMex.Views.DangKySuaChua.TraCuuDKSC
         private DatePickerBorderlessCustom tungayXM;
         private DatePickerBorderlessCustom denngayXM;
         private ListView listDKSC;
-
-        public DKSC_XacMinhView()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds the page in code; the list, shimmer and empty-result view share row 2, with

@@ -3,11 +3,7 @@ using Xamarin.Forms.Xaml;
 
 using VelvoMex.Views;
 using VelvoMex.Views.Modal;
-using VelvoMex.Views.DangKySuaChua.TinhPhi;
-using VelvoMex.Model;
-using VelvoMex.Resources;
 using VelvoMex.Services.InfiniteScrolling;
-using VelvoMex.Services.API;
 using Prism.Services;
 using System.Net.Http;
 using Newtonsoft.Json;
@@ -18,6 +14,22 @@ namespace VelvoMex.Views.DangKySuaChua.TraCuuDKSC
 {
     public partial class DKSC_XacMinhView : ContentPage
     {
+        private object LoadItemTemplate() => new DKSCItemTemplate { root = this }.LoadDataTemplate();
+
+        private sealed partial class DKSCItemTemplate { internal DKSC_XacMinhView root; }
+
+        private sealed class FileDinhKemTemplate
+        {
+            internal DKSC_XacMinhView root;
+            internal object LoadDataTemplate() => root.CreateTapTinDinhKiemTemplate().CreateContent();
+        }
+
+        private sealed class FileXacMinhTemplate
+        {
+            internal DKSC_XacMinhView root;
+            internal object LoadDataTemplate() => root.CreateTapTinDinhKiemXMTemplate().CreateContent();
+        }
+
         // Row template for the registration's attached files.
         private DataTemplate CreateTapTinDinhKiemTemplate()
         {

@@ -7,10 +7,7 @@ using Xamarin.Essentials;
 using Plugin.Settings.Abstractions;
 using Prism.Navigation;
 using Newtonsoft.Json.Linq;
-using static VelvoMex.Models.HSDKCapNhaModel;
 using System.Net.Http;
-using static VelvoMex.Connect.APICaCheController;
-using VelvoMex.Connect;
 using System.Net.Security;
 
 namespace VelvoMex.Views.DichVuCong.NopHoSo

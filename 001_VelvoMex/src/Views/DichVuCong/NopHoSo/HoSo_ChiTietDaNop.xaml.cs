@@ -1,7 +1,4 @@
-using VelvoMex.Models.NopHoSo;
 using VelvoMex.ViewModels.DichVuCong.NopHoSo;
-using VelvoMex.Views.CommonUI;
-using VelvoMex.Views.SuCo;
 using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -3,8 +3,6 @@ using Xamarin.Forms.Xaml;
 using CarouselView.FormsPlugin.Abstractions;
 
 using VelvoMex.ViewModels;
-using VelvoMex.BaseViews;
-using VelvoMex.ViewModels.Base;
 
 namespace VelvoMex.Views.DichVuCong.NopHoSo
 {

@@ -1,7 +1,5 @@
 using VelvoMex.Models;
-using VelvoMex.Resources;
 using VelvoMex.Services;
-using VelvoMex.Services.Api;
 using Plugin.Media;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;

@@ -1,10 +1,4 @@
-using VelvoMex.Api;
-using VelvoMex.Api.Service;
-using VelvoMex.Api.Service.CAccount;
-using VelvoMex.Api.Service.VPTT.TraCuu;
-using VelvoMex.Models._Users.VPTT;
 using VelvoMex.ViewModels.VPTT.TraCuu;
-using VelvoMex.Views.Cms;
 using System.Net.Http;
 using Xamarin.Essentials;
 using Xamarin.Forms;

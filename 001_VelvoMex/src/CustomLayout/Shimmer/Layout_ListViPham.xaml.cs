@@ -1,0 +1,15 @@
+using VelvoMex.Controls;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace VelvoMex.CustomLayout.Shimmer
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Layout_ListViPham : ShimmerLayout
+    {
+        public Layout_ListViPham()
+        {
+            InitializeComponent();
+        }
+    }
+}

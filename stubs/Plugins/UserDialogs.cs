@@ -1,0 +1,5 @@
+// Stand-in for Acr.UserDialogs: the app only imports the namespace.
+namespace Acr.UserDialogs
+{
+    internal static class UserDialogsNamespace { }
+}
