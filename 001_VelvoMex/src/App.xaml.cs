@@ -172,18 +172,18 @@ namespace VelvoMex
                         NavigationParameters para = new NavigationParameters();
                         if (p.ContainsKey("ID"))
                             para.Add("ViPhamID", p["ID"].ToString());
-                        // The absolute URI rebuilds the whole stack, so the detail page sits above
+                        // The leading "/" rebuilds the whole stack, so the detail page sits above
                         // the district home page and going back lands there.
-                        await NavigationService.NavigateAsync(new Uri($"/MenuLeft/NavigationPage/{_homePage}/ChiTietPhanAnh",UriKind.Relative), para);
+                        await NavigationService.NavigateAsync($"/MenuLeft/NavigationPage/{_homePage}/ChiTietPhanAnh", para);
                         break;
                     case "DKSC":
                         NavigationParameters para1 = new NavigationParameters();
                         if (p.ContainsKey("ID"))
                             para1.Add("CongTrinhID", p["ID"].ToString());
-                        await NavigationService.NavigateAsync(new Uri($"/MenuLeft/NavigationPage/{_homePage}/ChiTietDKSC",UriKind.Relative), para1);
+                        await NavigationService.NavigateAsync($"/MenuLeft/NavigationPage/{_homePage}/ChiTietDKSC", para1);
                         break;
                     case "topic_thongbaochung":
-                        await NavigationService.NavigateAsync(new Uri($"/MenuLeft/NavigationPage/{_homePage}/ListNotificationView",UriKind.Relative));
+                        await NavigationService.NavigateAsync($"/MenuLeft/NavigationPage/{_homePage}/ListNotificationView");
                         break;
 
                 }

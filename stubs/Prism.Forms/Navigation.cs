@@ -64,17 +64,17 @@ namespace Prism.Navigation
         Task<INavigationResult> GoBackToRootAsync(INavigationParameters parameters = null);
     }
 
-    // Bound to one page (null: the application root). Strings starting with "/" rebuild MainPage; everything else is relative to the page.
+    // Bound to one page (null: the application root, i.e. MainPage). Strings starting with "/" rebuild MainPage; everything else is relative to the page.
     class PageNavigationService : INavigationService
     {
         readonly Page _page;
         internal PageNavigationService(Page page) => _page = page;
 
         public Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true)
-            => Run(() => Go(name.StartsWith("/") ? null : _page, name, parameters, useModalNavigation == true, animated));
+            => Run(() => Go(name.StartsWith("/") ? null : _page ?? App.MainPage, name, parameters, useModalNavigation == true, animated));
 
         public Task<INavigationResult> NavigateAsync(Uri uri, INavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true)
-            => Run(() => Go(_page, uri.IsAbsoluteUri ? uri.PathAndQuery : uri.OriginalString, parameters, useModalNavigation == true, animated));
+            => Run(() => Go(_page ?? App.MainPage, uri.IsAbsoluteUri ? uri.PathAndQuery : uri.OriginalString, parameters, useModalNavigation == true, animated));
 
         public Task<INavigationResult> GoBackAsync(INavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true)
             => Run(() => Back(_page, 1, parameters, useModalNavigation, animated, true));
