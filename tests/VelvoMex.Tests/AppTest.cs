@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using Handset;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace VelvoMex.Tests
+{
+    // Each test starts the app afresh on the stand-in phone (a new device: its own settings and data),
+    // as the host does, against the stand-in server, which runs in-process for the whole test run.
+    public abstract class AppTest
+    {
+        static readonly Lazy<Microsoft.AspNetCore.Builder.WebApplication> server = new Lazy<Microsoft.AspNetCore.Builder.WebApplication>(() =>
+        {
+            var app = Server.ServerApp.Create(new string[0], "http://127.0.0.1:0");
+            app.StartAsync().GetAwaiter().GetResult();
+            Environment.SetEnvironmentVariable("VELVOMEX_SERVER", Server.ServerApp.Address(app));
+            return app;
+        });
+
+        protected static Server.Store Store => Server.ServerApp.StoreOf(server.Value);
+        protected string Screen;
+
+        protected AppTest()
+        {
+            _ = server.Value;
+            var dir = Path.Combine(Path.GetTempPath(), "velvomex-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("VELVOMEX_SETTINGS_FILE", Path.Combine(dir, "settings.json"));
+            DeviceServices.Start();
+            Screen = Phone.Run(() => new App(new DeviceServices()).SendStart());
+        }
+
+        // Taps the first thing on the screen that shows this text.
+        protected string Tap(string text) => Screen = Phone.Tap(text);
+    }
+}
