@@ -5,6 +5,32 @@ namespace VelvoMex.Droid {
 	
 	public partial class Resource {
 		
+		public partial class Id {
+			
+			// aapt resource value: 0x7F080190
+			public const int surfaceView = 2131231120;
+			
+			static Id() {
+				Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Id() {
+			}
+		}
+		
+		public partial class Layout {
+			
+			// aapt resource value: 0x7F0B0020
+			public const int Camera = 2131427360;
+			
+			static Layout() {
+				Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Layout() {
+			}
+		}
+		
 		public partial class Styleable {
 			
 			static Styleable() {

@@ -10,7 +10,6 @@ using Xamarin.Forms.Platform.Android;
 using VelvoMex.Services.BarcodeScannerXF;
 using VelvoMex.Commons;
 using Plugin.Permissions.Abstractions;
-using VelvoMex.Utilities;
 using Microsoft.AppCenter.Crashes;
 using Android.Media;
 using Android.Hardware.Camera2;
@@ -18,6 +17,7 @@ using Android.Graphics;
 using Android.Views.Animations;
 using Android.Widget;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(VelvoMex.Services.BarcodeScannerXF.BarCodePageRender), typeof(VelvoMex.Droid.Services.BarCode_Droid))]
 namespace VelvoMex.Droid.Services
 {
     public class BarCode_Droid : ViewRenderer<BarCodePageRender, SurfaceView>, TextureView.ISurfaceTextureListener, ISurfaceHolderCallback, Detector.IProcessor

@@ -14,6 +14,7 @@ using System.Diagnostics;
 using System.IO;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(VelvoMex.Droid.Services.DocumentViewer_Droid))]
 namespace VelvoMex.Droid.Services
 {
     public class DocumentViewer_Droid : IDocumentViewer
