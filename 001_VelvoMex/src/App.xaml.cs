@@ -81,9 +81,12 @@ namespace VelvoMex
             containerRegistry.RegisterForNavigation<Views.VPTT.TraCuu.ViPhamDaGui>();
             containerRegistry.RegisterForNavigation<Views.VPTT.TraCuu.TraCuuViPham>();
             containerRegistry.RegisterForNavigation<Views.VPTT.TraCuu.ChiTietPhanAnh>();
+            containerRegistry.RegisterForNavigation<Views.VPTT.TraCuu.ChiTietViPham>();
             containerRegistry.RegisterForNavigation<Views.DangKySuaChua.DangKySuaChuaHomeView>();
             containerRegistry.RegisterForNavigation<Views.DangKySuaChua.AddDangKySuaChuaView>("AddDangKySuaChua");
             containerRegistry.RegisterForNavigation<Views.DangKySuaChua.TraCuuDKSCView>("TraCuuDKSC");
+            containerRegistry.RegisterForNavigation<Views.DangKySuaChua.TraCuuDKSC.ChiTietDKSC>();
+            containerRegistry.RegisterForNavigation<Views.DangKySuaChua.TraCuuDKSC.EditTT_DKSC, ViewModels.DangKySuaChua.TraCuuDKSC.Edit_DKSCViewModel>();
             containerRegistry.RegisterForNavigation<Views.DichVuCong.NopHoSo.DKHS_TabMain>();
             containerRegistry.RegisterForNavigation<Views.DichVuCong.NopHoSo.DangKyHoSo>();
             containerRegistry.RegisterForNavigation<Views.DichVuCong.NopHoSo.DKHS_DangKyThanhCong>();
@@ -93,6 +96,7 @@ namespace VelvoMex
             containerRegistry.RegisterForNavigation<Views.Modal.ThanhPhanHSModal>();
             containerRegistry.RegisterForNavigation<Views.DichVuCong.ListLinhVuc>();
             containerRegistry.RegisterForNavigation<Views.DichVuCong.ListThuTuc>();
+            containerRegistry.RegisterForNavigation<Views.WebView.WebView_All>();
             containerRegistry.RegisterForNavigation<Views.DonViDoVe.DieuKhoanDangKy>();
             containerRegistry.RegisterForNavigation<Views.DonViDoVe.DVDV_DangKyDonVi>();
             containerRegistry.RegisterForNavigation<Views.DonViDoVe.DVDV_List>();
@@ -102,7 +106,9 @@ namespace VelvoMex
             containerRegistry.RegisterForNavigation<Views.ANTT.ANTTHome>();
             containerRegistry.RegisterForNavigation<Views.ANTT.TruyNa.TruyNa_ChiTiet, ViewModels.ANTT.TruyNa_ChiTietViewModel>();
             containerRegistry.RegisterForNavigation<Views.ANTT.TruyNa.BaoTin>();
+            containerRegistry.RegisterForNavigation<Views.ANTT.TruyNa.TruyNa_List>();
             containerRegistry.RegisterForNavigation<Views.ANTT.TuyenTruyen.TuyenTruyen_ChiTiet>();
+            containerRegistry.RegisterForNavigation<Views.ANTT.TuyenTruyen.TuyenTruyen_List>();
             containerRegistry.RegisterForNavigation<Views.ThuTucHanhChinh.DanhSachThuTuc>();
             containerRegistry.RegisterForNavigation<Views.ThuTucHanhChinh.ChiTietThuTuc>();
             containerRegistry.RegisterForNavigation<Views.TinTuc.TinTuc_ListView>();

@@ -20,8 +20,10 @@ namespace Handset
         public static void Start()
         {
             Phone.Start(Path.GetDirectoryName(Path.GetFullPath(CrossSettings.SettingsFile)));
+            PushNotifyLocal.Plugin.CrossLocalNotifications.Shown.Clear();
             Phone.Commands["photo"] = ("photo PATH   the next photo/video taken or picked is that file (no PATH: the next one is cancelled)", Photo);
             Phone.Commands["notify"] = ("notify k=v.. tap a push notification carrying that data (e.g. notify key=VPTT ID=12)", Notify);
+            CrossFirebasePushNotification.Current.ClearHandlers(); // pushes reach only the app started next
         }
 
         // Prism's platform initializer: registers the device services with DependencyService.

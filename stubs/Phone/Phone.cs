@@ -25,11 +25,12 @@ namespace Handset
             var settings = Environment.GetEnvironmentVariable("VELVOMEX_SETTINGS_FILE");
             DataDir = dataDir ?? (string.IsNullOrEmpty(settings) ? Path.Combine(Path.GetTempPath(), "velvomex-phone") : Path.GetDirectoryName(Path.GetFullPath(settings)));
             Directory.CreateDirectory(DataDir);
-            if (Screen != null) return;
+            if (Screen != null) { Screen.Dismiss(); return; }
             Device.PlatformServices = new PlatformServices();
             Device.Info = new PhoneInfo();
             Device.SetIdiom(TargetIdiom.Phone);
             Device.SetFlags(new string[0]);
+            Registrar.ExtraAssemblies = new[] { typeof(Xamarin.Forms.Xaml.Extensions).Assembly }; // Xamarin.Forms.Xaml's services (style sheets' loader)
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
             DependencyService.Register<IDeserializer, PropertiesFile>();
             Screen = new Screen();
@@ -87,7 +88,7 @@ namespace Handset
 
         public static string Help =>
             "N            tap item N\nN text       type text into entry N, pick item 'text' (or number) of picker N, set date N (dd/MM/yyyy), switch N on/off\n" +
-            "list N       show the items of picker N\nback         the phone's back button (or cancel a dialog)\nmenu         open/close the side menu\n" +
+            "list N       show the items of picker N\nback         the phone's back button (or cancel a dialog)\nmenu         open/close the side menu\nswipe left|right  swipe the cards in view (left: the next)\nscroll       scroll the list in view down by ten rows\n" +
             string.Concat(Commands.Select(c => c.Value.help + "\n")) + "quit         close the app";
 
         // Takes one user command; returns what the user sees afterwards (a note, then the screen).
@@ -107,6 +108,8 @@ namespace Handset
                 if (Commands.TryGetValue(word, out var c)) note = Run0(() => c.run(rest));
                 else if (word == "back") note = Run0(Screen.Back);
                 else if (word == "menu") note = Run0(Screen.Menu);
+                else if (word == "swipe") note = Run0(() => Screen.Swipe(rest));
+                else if (word == "scroll") note = Run0(Screen.Scroll);
                 else if (int.TryParse(word, out _))
                 {
                     var t = Target(word);

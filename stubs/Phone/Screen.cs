@@ -22,6 +22,9 @@ namespace Handset
         readonly ConditionalWeakTable<WebView, WebViewSource> loaded = new ConditionalWeakTable<WebView, WebViewSource>();
         readonly ConditionalWeakTable<View, Dictionary<object, View>> made = new ConditionalWeakTable<View, Dictionary<object, View>>();
         bool webChanged;
+        View swipeable;
+        ListView scrollable;
+        readonly ConditionalWeakTable<ListView, StrongBox<int>> scrolled = new ConditionalWeakTable<ListView, StrongBox<int>>();
 
         public Screen()
         {
@@ -30,6 +33,7 @@ namespace Handset
         }
 
         public bool Asking => dialogs.Count > 0;
+        public void Dismiss() => dialogs.Clear();
         public string Text { get; private set; } = "";
         static Page Main => Application.Current?.MainPage;
         static Page Top => Main == null ? null : Main.Navigation.ModalStack.LastOrDefault() ?? Main;
@@ -58,7 +62,7 @@ namespace Handset
 
         public string Render()
         {
-            Targets.Clear(); lines.Clear();
+            Targets.Clear(); lines.Clear(); swipeable = null; scrollable = null;
             if (dialogs.Count > 0) Dialog(dialogs[dialogs.Count - 1]);
             else if (Top == null) lines.Add("(blank screen)");
             else
@@ -75,6 +79,9 @@ namespace Handset
                 var tools = chain.SelectMany(p => p.ToolbarItems).ToList();
                 if (tools.Count > 0) Inline("toolbar:", () => { foreach (var ti in tools) Act(ti, string.IsNullOrEmpty(ti.Text) ? $"({Image(ti.IconImageSource)})" : ti.Text, _ => ((IMenuItemController)ti).Activate()); });
                 if (page is ContentPage cp) Walk(cp.Content);
+                // Snackbars and notifications (PushNotifyLocal) stay until tapped.
+                foreach (var n in PushNotifyLocal.Plugin.CrossLocalNotifications.Shown.ToList())
+                    Act(null, n.Text, _ => { PushNotifyLocal.Plugin.CrossLocalNotifications.Shown.Remove(n); n.Tap(); });
             }
             return Text = string.Join(Environment.NewLine, lines);
         }
@@ -124,6 +131,24 @@ namespace Handset
             return null;
         }
 
+        // Swipes the first swipeable view on screen (e.g. a card carousel): left shows the next card.
+        public string Swipe(string dir)
+        {
+            var d = dir == "left" ? SwipeDirection.Left : dir == "right" ? SwipeDirection.Right : throw new ArgumentException("say left or right");
+            var g = swipeable?.GestureRecognizers.OfType<SwipeGestureRecognizer>().FirstOrDefault(s => s.Direction.HasFlag(d));
+            if (g == null) return "(nothing to swipe here)";
+            g.SendSwiped(swipeable, d);
+            return null;
+        }
+
+        // Scrolls the first list on screen down by ten rows: they come into view (a paged list asks for its next page).
+        public string Scroll()
+        {
+            if (scrollable == null) return "(nothing to scroll here)";
+            scrolled.GetOrCreateValue(scrollable).Value += 10;
+            return null;
+        }
+
         void Line(string s) { if (string.IsNullOrWhiteSpace(s)) return; if (inline != null) inline.Add(s.Trim()); else lines.Add(s.Trim()); }
 
         string Collect(Action body)
@@ -151,6 +176,7 @@ namespace Handset
         void Walk(Element e)
         {
             if (e == null || e is VisualElement v && !v.IsVisible) return;
+            if (swipeable == null && (e as View)?.GestureRecognizers.OfType<SwipeGestureRecognizer>().Any() == true) swipeable = (View)e;
             var taps = (e as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().ToList();
             if (taps?.Count > 0) Act(e, null, _ => taps.ForEach(t => t.SendTapped((View)e)), () => Inner(e));
             else Inner(e);
@@ -173,6 +199,7 @@ namespace Handset
                 case Switch sw: Act(sw, $"switch: {(sw.IsToggled ? "on" : "off")}", s => sw.IsToggled = s == null ? !sw.IsToggled : OnOff(s)); break;
                 case CheckBox cb: Act(cb, $"checkbox: {(cb.IsChecked ? "on" : "off")}", s => cb.IsChecked = s == null ? !cb.IsChecked : OnOff(s)); break;
                 case DatePicker dp: Act(dp, $"date: {dp.Date:dd/MM/yyyy}", s => dp.Date = DateTime.ParseExact(Need(s), "dd/MM/yyyy", CultureInfo.InvariantCulture)); break;
+                case VelvoMex.Services.BarcodeScannerXF.BarCodePageRender bc: Act(bc, "camera: [N code = the code it reads]", s => bc.TextBarCode = Need(s)); break;
                 case ActivityIndicator ai: if (ai.IsRunning) Line("(loading…)"); break;
                 case WebView w: Web(w); break;
                 case ListView lv: Rows(lv); break;
@@ -242,7 +269,8 @@ namespace Handset
 
         void Row(ListView lv, Cell cell, int index, Action<Cell> tap)
         {
-            if (index < 10 && !appeared.TryGetValue(cell, out _)) { appeared.Add(cell, null); lv.SendCellAppearing(cell); }
+            if (scrollable == null) scrollable = lv;
+            if (index < 10 + scrolled.GetOrCreateValue(lv).Value && !appeared.TryGetValue(cell, out _)) { appeared.Add(cell, null); lv.SendCellAppearing(cell); }
             Act(cell, null, _ => tap(cell), () => Cell(cell));
         }
 

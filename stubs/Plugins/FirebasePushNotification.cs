@@ -19,6 +19,7 @@ namespace Plugin.FirebasePushNotification
         void Unsubscribe(string topic);
         void UnsubscribeAll();
         void RaiseNotificationOpened(IDictionary<string, object> data);
+        void ClearHandlers();
     }
 
     public static class CrossFirebasePushNotification
@@ -35,6 +36,7 @@ namespace Plugin.FirebasePushNotification
             public void UnsubscribeAll() { lock (_topics) _topics.Clear(); }
             public void RaiseNotificationOpened(IDictionary<string, object> data) =>
                 OnNotificationOpened?.Invoke(this, new FirebasePushNotificationResponseEventArgs(data));
+            public void ClearHandlers() => OnNotificationOpened = null;
         }
     }
 }

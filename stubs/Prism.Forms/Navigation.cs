@@ -96,6 +96,7 @@ namespace Prism.Navigation
             catch (Exception e) { Console.Error.WriteLine("Prism navigation failed: " + e); return new NavigationResult { Exception = e }; }
         }
 
+        static bool popping;
         static Application App => Application.Current;
         static IReadOnlyList<Page> Modals => App.MainPage?.Navigation.ModalStack ?? (IReadOnlyList<Page>)new Page[0];
 
@@ -162,7 +163,7 @@ namespace Prism.Navigation
                 if (nav != null && nav.Navigation.NavigationStack.Count > 1)
                 {
                     Notify(All(inNav), Params(parameters, null, NavigationMode.Back), false);
-                    if (nav.CurrentPage == inNav) await nav.PopAsync(animated); else nav.Navigation.RemovePage(inNav);
+                    if (nav.CurrentPage == inNav) { popping = true; try { await nav.PopAsync(animated); } finally { popping = false; } } else nav.Navigation.RemovePage(inNav);
                     gone.Add(inNav);
                     page = Leaf(nav.CurrentPage);
                 }
@@ -185,6 +186,14 @@ namespace Prism.Navigation
         {
             if (!ViewModelLocator.Pages.TryGetValue(name, out var type)) throw new KeyNotFoundException($"No page registered for navigation as '{name}'");
             var page = (Page)Activator.CreateInstance(type);
+            // The system back button pops without the service: tell the pages as a back navigation.
+            if (page is NavigationPage np) np.Popped += (s, e) =>
+            {
+                if (popping) return;
+                Notify(All(e.Page), Params(null, null, NavigationMode.Back), false);
+                Notify(Unit(Leaf(np.CurrentPage)), Params(null, null, NavigationMode.Back), true);
+                Destroy(e.Page);
+            };
             ViewModelLocator.Wire(page, new PageNavigationService(page));
             if (page is FlyoutPage md) ViewModelLocator.Wire(md.Flyout, new PageNavigationService(md));
             if (page is TabbedPage tabs)

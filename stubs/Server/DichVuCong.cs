@@ -65,11 +65,18 @@ static class DichVuCong
                 r.Remove("Files"); r.Remove("Fields");
                 return r.Set(("IsDanhGia", h.L("DonViThietKeID") > 0 && !c.T("danhGiaDVTK").Any(d => d.S("HoSoID") == h.S("HoSoID")) ? 1 : 0));
             });
-        a["DVC_HoSoDaNop_Detail"] = c => c.S.Find("hoSo", "HoSoID", c.F("HoSoID"));
+        a["DVC_HoSoDaNop_Detail"] = c =>
+        {
+            if (c.S.Find("hoSo", "HoSoID", c.F("HoSoID"))?.Copy() is not { } h) return null;
+            // A district/ward/street value (a list) is answered as text "street, ward, district".
+            foreach (var f in (h["Fields"] as JsonArray)?.OfType<JsonObject>() ?? Enumerable.Empty<JsonObject>())
+                if (f.S("Type") == "Combobox" && f.S("GiaTri") is { } g && g.StartsWith("[")) f.Set(("Type", f.S("MaField")), ("GiaTri", string.Join(", ", Arr(g).Select(v => v.S("Value")).Reverse())));
+            return h;
+        };
         a["DVC_DanhGiaDonViTK_ByChuDauTu"] = c =>
         {
             if (c.S.Find("donViTK", "DonViThietKeID", c.F("DonViThietKeID")) is not { } dv) return false;
-            c.T("danhGiaDVTK").RemoveAll(d => d.S("HoSoID") == c.F("HoSoID") && c.F("HoSoID") != "" && d.S("UserName") == c.F("UserName"));
+            if (c.F("HoSoID") != "" && c.T("danhGiaDVTK").Any(d => d.S("HoSoID") == c.F("HoSoID"))) return false;
             c.T("danhGiaDVTK").Add(new JsonObject { ["DonViThietKeID"] = dv.L("DonViThietKeID"), ["UserName"] = c.F("UserName"), ["HoSoID"] = c.F("HoSoID"), ["DanhGia"] = c.Bo("DanhGia"), ["Ngay"] = J.Iso(DateTime.Now) });
             return true;
         };
@@ -85,6 +92,8 @@ static class DichVuCong
             if (phone == "" || c.F("TenDonVi") == "") return new { ThongBao = "Vui lòng nhập tên đơn vị và số điện thoại.", ThongBaoSuccess = (string)null, Tokens = new List<string>() };
             if (c.T("donViTK").Any(d => d.S("UserName") == phone || d.S("SoDT") == phone))
                 return new { ThongBao = $"Số điện thoại {phone} đã đăng ký đơn vị đo vẽ.", ThongBaoSuccess = (string)null, Tokens = new List<string>() };
+            if (c.Fn("SoCN_DKKD") is { } cn && c.T("donViTK").Any(d => d.S("SoCN_DKKD") == cn))
+                return new { ThongBao = $"Số giấy chứng nhận ĐKKD {cn} đã được đăng ký.", ThongBaoSuccess = (string)null, Tokens = new List<string>() };
             c.T("donViTK").Add(new JsonObject
             {
                 ["DonViThietKeID"] = c.S.NextId("donViTK", "DonViThietKeID"), ["TenDonViThietKe"] = c.F("TenDonVi"), ["UserName"] = phone, ["SoDT"] = c.Fn("SoDT") ?? phone,
@@ -137,7 +146,7 @@ static class DichVuCong
         };
         a["DVC_ChuDauTu_DVTK_XacNhanTuVan"] = c =>
         {
-            if (c.S.Find("chuDauTuDVTK", "ChuDauTu_DVTKID", c.Arg) is not { } l) return null;
+            if (c.S.Find("chuDauTuDVTK", "ChuDauTu_DVTKID", c.Arg) is not { } l || l.B("IsXacNhanTuVan")) return null;
             l["IsXacNhanTuVan"] = true;
             return c.S.TokensOf(l.S("ChuDauTu"));
         };

@@ -90,7 +90,7 @@ public static class ServerApp
         else if (Paths.TryGetValue(path.TrimEnd('/'), out var p)) h = p;
         else if (Regex.Match(path, @"^/icloudgate/version4/restapi/onegate/([^/]*)/searchrecord/?$", RegexOptions.IgnoreCase) is { Success: true } m)
         { c.Arg = m.Groups[1].Value; h = DichVuCong.SearchRecord; }
-        else if (Rest(path, "/App.Q5/WebSite") is string w) h = _ => File(store, "WebSite/" + w);
+        else if (Rest(path, "/App.Q5/WebSite/") is string w) h = _ => File(store, "WebSite/" + w);
         else if (Rest(path, "/App.Q5/ServiceAPI/") is string s) h = _ => File(store, "ServiceAPI/" + s);
         else if (Rest(path, "/web/") is string page) { c.Arg = page.TrimEnd('/'); h = Web; }
         if (h == null) { http.Response.StatusCode = 404; return; }

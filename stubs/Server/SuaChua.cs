@@ -27,7 +27,7 @@ static class SuaChua
         a["UpdateThongTinCongTrinh"] = c =>
         {
             var o = Get(c, "ID");
-            if (o == null) return null;
+            if (o == null || o.L("IDTinhTrang") != 1) return null;
             foreach (var k in new[] { "LoDatSo", "DienTich", "TenDuong", "TenPhuongXa" }) o[k] = c.Fn(k);
             o.Set(("DuongID", c.I("DuongID")), ("PhuongXaID", c.I("PhuongXaID")), ("FileHTCT", J.Paths(c.F("FileHTCT"))));
             QuaTrinh(c, o.L("CongTrinhID"), o.L("IDTinhTrang"), o.S("TenNguoiGui"), "Bộ phận tiếp nhận", "Người dân cập nhật thông tin đăng ký.");
@@ -36,12 +36,10 @@ static class SuaChua
 
         a["ThongTinCongTrinh_GetAllByImei"] = c =>
         {
-            var tt = c.I("TinhTrangID") ?? 0;
-            var known = c.S.Find("tinhTrangDKSC", "ID", tt) != null;
             DateTime? tu = c.Day("TuNgay"), den = c.Day("DenNgay")?.AddDays(1);
             bool Eq(JsonObject o, string k) => c.I(k) is not long x || x == 0 || o.L(k) == x;
             var q = c.T("congTrinh").Where(o => !o.B("isDelete") && o.S("ImeiNguoiGui") == c.F("imei")
-                    && (known ? o.L("IDTinhTrang") == tt : o.L("IDTinhTrang") is 2 or 3)
+                    && o.L("IDTinhTrang") == c.I("TinhTrangID")
                     && Eq(o, "PhuongXaID") && Eq(o, "DuongID") && (tu == null || o.D("NgayGui") >= tu) && (den == null || o.D("NgayGui") < den)
                     && o.Has(c.F("Keyword"), "TenNguoiGui", "SdtNguoiGui", "LoDatSo", "SoLoDat", "TenDuong", "NoiDungDeNghi", "CongTrinhID"))
                 .OrderByDescending(o => o.D("NgayGui"));
@@ -85,6 +83,6 @@ static class SuaChua
 
     static JsonArray Files(string s) => new(J.Split(s).Select((p, i) => (JsonNode)new JsonObject
     {
-        ["ID"] = i + 1, ["PicID"] = i + 1, ["IMGShow"] = Path.GetFileName(p), ["UrlIMG"] = p, ["IsFile"] = !Regex.IsMatch(p, @"\.(png|jpe?g|gif|bmp|webp)$", RegexOptions.IgnoreCase)
+        ["ID"] = i, ["PicID"] = i, ["IMGShow"] = Path.GetFileName(p), ["UrlIMG"] = p, ["IsFile"] = !Regex.IsMatch(p, @"\.(png|jpe?g|gif|bmp|webp)$", RegexOptions.IgnoreCase)
     }).ToArray());
 }

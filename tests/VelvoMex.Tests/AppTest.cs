@@ -29,10 +29,21 @@ namespace VelvoMex.Tests
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("VELVOMEX_SETTINGS_FILE", Path.Combine(dir, "settings.json"));
             DeviceServices.Start();
+            App.IsDonViDoVe = false; // static: unset at each start of the app
             Screen = Phone.Run(() => new App(new DeviceServices()).SendStart());
         }
 
         // Taps the first thing on the screen that shows this text.
         protected string Tap(string text) => Screen = Phone.Tap(text);
+
+        // Verifies the phone through a gated home tile ("Lấy số": on to the queue screen) and the code the server keeps; returns the screen after.
+        protected string LogIn(string phone, string tile = "Lấy số")
+        {
+            Tap(tile);
+            Phone.Type("Nhập số điện thoại", phone);
+            Tap("Nhận mã xác thực");
+            Phone.Type("Mã xác thực", Store.Otp[phone].Code);
+            return Tap("Xác nhận");
+        }
     }
 }

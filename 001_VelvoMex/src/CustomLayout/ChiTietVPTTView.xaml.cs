@@ -364,8 +364,8 @@ namespace VelvoMex.CustomLayout
         }
 
         /// <summary>
-        /// The anonymous object carries the zero-based slot index (0, 1, 2) in Item1 and the raw
-        /// URL in Item2; it is not a System.Tuple, so the command must read the properties by name.
+        /// The anonymous object carries the zero-based slot index (0, 1, 2) in Vitri and the raw
+        /// URL in Url; it is not a System.Tuple, so the command must read the properties by name.
         /// The raw URL is sent, not the video placeholder picture shown in the image.
         /// </summary>
         private void imgURL1_Tapped(object sender, EventArgs e)
@@ -373,7 +373,7 @@ namespace VelvoMex.CustomLayout
             var source = ItemVPTTSource?.URL1;
             if (XemMediaTapped != null && !string.IsNullOrEmpty(source))
             {
-                object tuple = new { Item1 = 0, Item2 = source };
+                object tuple = new { Vitri = 0, Url = source };
                 XemMediaTapped?.Execute(tuple);
             }
         }
@@ -383,7 +383,7 @@ namespace VelvoMex.CustomLayout
             var source = ItemVPTTSource?.URL2;
             if (XemMediaTapped != null && !string.IsNullOrEmpty(source))
             {
-                object tuple = new { Item1 = 1, Item2 = source };
+                object tuple = new { Vitri = 1, Url = source };
                 XemMediaTapped?.Execute(tuple);
             }
         }
@@ -393,7 +393,7 @@ namespace VelvoMex.CustomLayout
             var source = ItemVPTTSource?.URL3;
             if (XemMediaTapped != null && !string.IsNullOrEmpty(source))
             {
-                object tuple = new { Item1 = 2, Item2 = source };
+                object tuple = new { Vitri = 2, Url = source };
                 XemMediaTapped?.Execute(tuple);
             }
         }

@@ -2,8 +2,8 @@ namespace VelvoMex.Models
 {
     public enum TinhTrangCongTrinh
     {
-        HenXacMinh = 3,
-        XacMinh = 4,
-        CapGiay = 5
+        HenXacMinh = 2,
+        XacMinh = 3,
+        CapGiay = 4
     }
 }

@@ -9,6 +9,6 @@ namespace VelvoMex.Converters.VPTT
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => value != null && System.Convert.ToInt64(value) == 1;
 
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => Binding.DoNothing;
     }
 }

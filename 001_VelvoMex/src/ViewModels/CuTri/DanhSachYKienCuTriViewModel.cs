@@ -41,6 +41,8 @@ namespace VelvoMex.ViewModels.CuTri
             IsLoadingInit = true;
             // The list is requested by the Imei setting, the same value YKienCuTriViewModel
             // attaches to each post.
+            if (String.IsNullOrEmpty(_appSetting.Imei))
+                _appSetting.Imei = await DependencyService.Get<Dependencys.IDevice>().GetIdentifier();
             var result = await _connectAPI.GetDanhSachYKienCuTri(_appSetting.Imei, "1", "1000");
             if (result != null)
             {

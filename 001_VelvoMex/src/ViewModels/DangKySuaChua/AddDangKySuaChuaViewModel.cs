@@ -249,6 +249,7 @@ namespace VelvoMex.ViewModels.DangKySuaChua
                         // Every attachment category must hold at least one uploaded file; one
                         // empty or null category blocks submission.
                         bool flag = true;
+                        ThongTinNguoiNop.FileHTCT = null;
                         if (_lstFile != null && _lstFile.Count > 0)
                         {
                             foreach (var item in _lstFile)
@@ -491,7 +492,7 @@ namespace VelvoMex.ViewModels.DangKySuaChua
         {
             var navigationParams = new NavigationParameters();
             List<string> lstChoose = new List<string>();
-            lstChoose.Add((_connectAPI.Url_Web + camera_FilePicker.UrlIMG.TrimStart('/')));
+            lstChoose.Add((_connectAPI.Url_Web + "/" + camera_FilePicker.UrlIMG.TrimStart('/')));
             navigationParams.Add("ImgURL", lstChoose);
             navigationParams.Add("Pos", pos);
             await NavigationService.NavigateAsync(new Uri("/ViewMedia", UriKind.Relative), navigationParams);

@@ -79,7 +79,8 @@ namespace VelvoMex.ViewModels.ExtendPage
                                         ID = i + 1,
                                         ImageURL = objcam[i].Trim('\''),
                                         LoaiFile = GetLoaiFile(objcam[i]),
-                                        VideoThumb = GetVideoThumb(objcam[i])
+                                        VideoThumb = GetVideoThumb(objcam[i]),
+                                        XemFile = XemFileCommand
                                     };
                                     // The bound collection is only changed on the main thread.
                                     Device.BeginInvokeOnMainThread(() =>

@@ -53,8 +53,8 @@ namespace VelvoMex.ViewModels.Notification
                 appSettings.NotifySettingJson = JsonConvert.SerializeObject(_settingNotifications);
                 foreach (var item in _settingNotifications)
                 {
-                    // Each item in the list is subscribed by KeyTopic, with no filtering here.
-                    DependencyService.Get<IFireBaseSubscribe>().Subscribe(item.KeyTopic);
+                    // Each item switched on is subscribed by KeyTopic.
+                    if (item.IsNotify) DependencyService.Get<IFireBaseSubscribe>().Subscribe(item.KeyTopic);
                 }
 
                 _common.Toast("Đã cập nhật");

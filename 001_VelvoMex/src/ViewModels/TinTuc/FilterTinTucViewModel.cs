@@ -20,6 +20,7 @@ namespace VelvoMex.ViewModels.TinTuc
         public FilterTinTucViewModel(INavigationService navigationService,
             ICommon common, IAppSettings appSettings) : base(navigationService, common, appSettings)
         {
+            IsHaveData = true;
         }
 
         public List<FilterTinTuc> DsdmTinTuc

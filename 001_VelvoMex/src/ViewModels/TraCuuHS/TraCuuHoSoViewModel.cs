@@ -100,7 +100,7 @@ namespace VelvoMex.ViewModels.TraCuuHS
 
                     // The fourth argument makes the barcode scanner open as a modal page; the
                     // result comes back through OnNavigatedTo.
-                    await NavigationService.NavigateAsync("/BarCodeView", null, true, true);
+                    await NavigationService.NavigateAsync("BarCodeView", null, true, true);
 
                     IsBusy = false;
                 });
@@ -172,7 +172,7 @@ namespace VelvoMex.ViewModels.TraCuuHS
                 case "COMPLETED":
                     return "Hoàn thành hồ sơ";
                 case "PUBLISHED":
-                    return "ĐĐã trả kết quả cho công dân";
+                    return "Đã trả kết quả cho công dân";
                 case "NEED_INPUT_DATA":
                     return "Cần bổ sung hồ sơ";
                 case "COMPLETED_INPUT_DATA":

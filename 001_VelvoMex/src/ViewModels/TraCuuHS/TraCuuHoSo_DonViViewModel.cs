@@ -103,7 +103,7 @@ namespace VelvoMex.ViewModels.TraCuuHS
                     if (IsBusy) return;
                     IsBusy = true;
 
-                    await NavigationService.NavigateAsync("/BarCodeView", null, true, true);
+                    await NavigationService.NavigateAsync("BarCodeView", null, true, true);
 
                     IsBusy = false;
                 });

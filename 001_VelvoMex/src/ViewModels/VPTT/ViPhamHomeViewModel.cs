@@ -23,7 +23,7 @@ namespace VelvoMex.ViewModels.VPTT
         {
             // The shimmer stays on until GetDMLoaiVP ends, whether it succeeds or fails.
             IsLoadShimmer = true;
-            // The search entry shows only when QuanID is "774". QuanID "769" gets shorter titles;
+            // The search entry is hidden when QuanID is "774" (the view inverts it). QuanID "769" gets shorter titles;
             // other values append the TenQuan resource to the search title.
             _isShowTraCuu = _connectAPI.QuanID == "774" ? true : false;
             TitlePADaGui = _connectAPI.QuanID == "769" ? "Xem phản ánh đã gửi." : "Xem các phản ánh đã gửi. Bạn có thể gửi tiếp phản ánh nếu chưa hài lòng.";

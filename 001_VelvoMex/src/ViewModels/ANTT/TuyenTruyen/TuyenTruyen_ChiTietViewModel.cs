@@ -21,6 +21,7 @@ namespace VelvoMex.ViewModels.ANTT.TuyenTruyen
         public TuyenTruyen_ChiTietViewModel(INavigationService navigationService, ICommon common, IAppSettings appSettings) : base(navigationService, common, appSettings)
         {
             Imei = appSettings.Imei;
+            IsHaveData = true;
         }
         private bool _isCA;
         TinTucCongAn_Lst_Result _chitiet;
@@ -187,6 +188,8 @@ namespace VelvoMex.ViewModels.ANTT.TuyenTruyen
 
         private async void CheckLike()
         {
+            if (String.IsNullOrEmpty(Imei))
+                Imei = _appSetting.Imei = await DependencyService.Get<Dependencys.IDevice>().GetIdentifier();
             var data = await _connectAPI.TinTuc_GetSoLuotLike_CheckLike(Chitiet?.ID.ToString(), Imei, _isCA);
             if (data != null)
             {

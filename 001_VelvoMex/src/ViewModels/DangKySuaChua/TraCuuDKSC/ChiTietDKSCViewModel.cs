@@ -164,7 +164,7 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
             var model = new List<string>();
             foreach (var item in camera_FilePicker)
             {
-                model.Add(_connectAPI.Url_Web + item.UrlIMG.TrimStart('/'));
+                model.Add(_connectAPI.Url_Web + "/" + item.UrlIMG.TrimStart('/'));
             }
             param.Add("ImgURL", model);
             param.Add("Pos", pos);

@@ -479,10 +479,7 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
             var ImageURLs = new List<string>();
             foreach (var item in camera_FilePicker)
             {
-                // The leading slash is trimmed so that the base URL and the relative path join
-                // into a single path, assuming Url_Web ends with a slash; for example, a base of
-                // .../ and /img/a.jpg give .../img/a.jpg.
-                ImageURLs.Add(_connectAPI.Url_Web + item.UrlIMG.TrimStart('/'));
+                ImageURLs.Add(_connectAPI.Url_Web + "/" + item.UrlIMG.TrimStart('/'));
             }
             parameters.Add("ImgURL", ImageURLs);
             parameters.Add("Pos", pos);

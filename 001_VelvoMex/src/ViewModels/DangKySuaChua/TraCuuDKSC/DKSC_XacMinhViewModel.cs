@@ -389,9 +389,7 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
 
             foreach (var item in camera_FilePicker)
             {
-                // The leading slash is trimmed so that joining does not produce a double slash.
-                // For example, "/a.jpg" becomes Url_Web + "a.jpg".
-                fileLisst.Add(_connectAPI.Url_Web + item.UrlIMG.TrimStart('/'));
+                fileLisst.Add(_connectAPI.Url_Web + "/" + item.UrlIMG.TrimStart('/'));
             }
 
             navigationParams.Add("ImgURL", fileLisst);

@@ -146,9 +146,7 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                     ThongTinNguoiNop = ThongTinTraCuu.ChitietCongTrinh;
                     foreach (var item in ThongTinNguoiNop.fileDinhKems)
                     {
-                        // The leading '/' is trimmed so the slash is not doubled after Url_Web;
-                        // for example, "/Upload/a.jpg" is appended as "Upload/a.jpg".
-                        item.IMGShow = _connectAPI.Url_Web + item.UrlIMG.TrimStart('/');
+                        item.IMGShow = _connectAPI.Url_Web + "/" + item.UrlIMG.TrimStart('/');
                     }
                     // This assigns the same list instance as fileDinhKems. The first add or delete
                     // replaces it with a copy.

@@ -76,7 +76,7 @@ namespace VelvoMex.ViewModels.DichVuCong.NopHoSo
             // Three levels up, so after rating the user returns to the page before this
             // confirmation flow.
             parameters.Add("GoBack", "../../../");
-            await NavigationService.NavigateAsync("/DanhGiaDonViDoVe", parameters);
+            await NavigationService.NavigateAsync("DanhGiaDonViDoVe", parameters);
             IsBusy = false;
         });
         public ICommand GoBack => new Command(async () =>

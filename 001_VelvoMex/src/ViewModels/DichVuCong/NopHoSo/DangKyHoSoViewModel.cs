@@ -175,9 +175,8 @@ namespace VelvoMex.ViewModels.DichVuCong.NopHoSo
             {
                 return new Command(() =>
                 {
-                    // Submission is blocked only when both step 2 and step 3 are unfinished;
-                    // either one being done lets it continue to the file and field checks.
-                    if (!CheckDone_Step2 && !CheckDone_Step3)
+                    // Submission is blocked when step 2 or step 3 is unfinished.
+                    if (!CheckDone_Step2 || !CheckDone_Step3)
                     {
                         _common.Toast("Vui lòng nhập đầy đủ thông tin !", 2000, 3, "#FF0000");
                         // This command never sets IsBusy to true, so these resets only clear a

@@ -67,7 +67,7 @@ namespace VelvoMex.ViewModels.DichVuCong.NopHoSo
                 parameters.Add("ImgURL", urlMedias);
                 // Always opens at the first file of the list.
                 parameters.Add("Pos", 0);
-                await NavigationService.NavigateAsync("/ViewMedia", parameters);
+                await NavigationService.NavigateAsync("ViewMedia", parameters);
             }
             IsBusy = false;
         });

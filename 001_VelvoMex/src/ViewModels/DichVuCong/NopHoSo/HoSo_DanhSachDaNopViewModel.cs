@@ -145,7 +145,7 @@ namespace VelvoMex.ViewModels.DichVuCong.NopHoSo
                 data.NgayDangKyDV = item.NgayDangKyDV;
                 parameters.Add("ChuDauTu_DVTK", data);
                 parameters.Add("GoBack", "../");
-                await NavigationService.NavigateAsync("/DanhGiaDonViDoVe", parameters);
+                await NavigationService.NavigateAsync("DanhGiaDonViDoVe", parameters);
             }
             IsBusy = false;
         });
@@ -160,7 +160,7 @@ namespace VelvoMex.ViewModels.DichVuCong.NopHoSo
             NavigationParameters parameters = new NavigationParameters();
             // A null item throws here, unlike GoDanhGia, which checks for it.
             parameters.Add("HoSoID", item.HoSoID);
-            await NavigationService.NavigateAsync("/HoSo_ChiTietDaNop", parameters);
+            await NavigationService.NavigateAsync("HoSo_ChiTietDaNop", parameters);
             IsBusy = false;
         });
 

@@ -138,7 +138,7 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
             param.Add("Loai", "Link");
             param.Add("Pos", 0);
 
-            await NavigationService.NavigateAsync("/ViewMedia", param);
+            await NavigationService.NavigateAsync("ViewMedia", param);
 
             IsBusy = false;
         });
@@ -343,7 +343,7 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
             param.Add("Loai", "Link");
             param.Add("Pos", (picid - 1));
 
-            await NavigationService.NavigateAsync("/ViewMedia", param);
+            await NavigationService.NavigateAsync("ViewMedia", param);
 
             IsBusy = false;
         }

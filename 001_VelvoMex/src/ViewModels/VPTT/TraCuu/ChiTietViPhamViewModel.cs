@@ -83,7 +83,7 @@ namespace VelvoMex.ViewModels.VPTT.TraCuu
                 xParams.Add("Loai", "Link");
 
                 xParams.Add("Pos", t);
-                await NavigationService.NavigateAsync("/ViewMedia", xParams);
+                await NavigationService.NavigateAsync("ViewMedia", xParams);
 
                 IsBusy = false;
             }
@@ -118,7 +118,7 @@ namespace VelvoMex.ViewModels.VPTT.TraCuu
             }
             xParams.Add("ImgURL", arr);
             xParams.Add("Pos", 0);
-            await NavigationService.NavigateAsync("/ViewMedia", xParams);
+            await NavigationService.NavigateAsync("ViewMedia", xParams);
             IsBusy = false;
         });
 

@@ -58,7 +58,7 @@ namespace VelvoMex.ViewModels.VPTT.TraCuu
             {
                 NavigationParameters navigationParameters = new NavigationParameters();
                 navigationParameters.Add("ViPhamID", itemvp.ViPhamID);
-                await NavigationService.NavigateAsync("/ChiTietViPham", navigationParameters);
+                await NavigationService.NavigateAsync("ChiTietViPham", navigationParameters);
             });
 
         public Command XoaNgay => new Command<string>((loai) =>
@@ -114,7 +114,7 @@ namespace VelvoMex.ViewModels.VPTT.TraCuu
              navigationParameters.Add("ImgURL", imgURLList);
              navigationParameters.Add("Loai", "Link");
              navigationParameters.Add("Pos", 0);
-             await NavigationService.NavigateAsync("/ViewMedia", navigationParameters);
+             await NavigationService.NavigateAsync("ViewMedia", navigationParameters);
              // IsBusy guards against a double tap while navigation is in progress.
              IsBusy = false;
          }));

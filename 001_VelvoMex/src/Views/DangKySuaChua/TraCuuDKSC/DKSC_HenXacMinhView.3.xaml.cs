@@ -210,7 +210,7 @@ namespace VelvoMex.Views.DangKySuaChua.TraCuuDKSC
                     HorizontalTextAlignment = TextAlignment.Start,
                     VerticalOptions = LayoutOptions.Center
                 };
-                iconLabel.FontFamily = (string)FindResource("MaterialIcons");
+                iconLabel.FontFamily = (OnPlatform<string>)FindResource("MaterialIcons");
                 grid.Children.Add(iconLabel);
 
                 var captionLabel = new Label

@@ -56,7 +56,7 @@ namespace VelvoMex.Views.DangKySuaChua.TraCuuDKSC
 				FontSize = 18,
 				HorizontalOptions = LayoutOptions.End,
 				VerticalOptions = LayoutOptions.Center,
-				FontFamily = (string)FindResource("MaterialIcons")
+				FontFamily = (OnPlatform<string>)FindResource("MaterialIcons")
 			};
 			grid.Children.Add(icon);
 

@@ -239,7 +239,7 @@ namespace VelvoMex.Views.DangKySuaChua.TraCuuDKSC
                     FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
                     HorizontalTextAlignment = TextAlignment.Start,
                     VerticalOptions = LayoutOptions.Center,
-                    FontFamily = (string)GetStaticResource("MaterialIcons")
+                    FontFamily = (OnPlatform<string>)GetStaticResource("MaterialIcons")
                 };
                 header.Children.Add(icon);
 
