@@ -131,6 +131,8 @@ namespace VelvoMex.Tests
             Tap("Phản ánh\nhiện trường"); Tap("Xem các phản ánh đã gửi");
             Img("forward.png");
             Assert.StartsWith("=== ← Chi Tiết Phản Ánh", Screen);
+            Assert.Contains("Đính kèm 1/1", Phone.Tap(1));
+            Screen = Phone.Back();
             Phone.Type("Tên người phản ánh", "Lê Văn " + tag);
             Phone.Type("Email/SĐT", "0909555666");
             Tap("Không hài lòng");
