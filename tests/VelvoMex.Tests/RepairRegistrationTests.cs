@@ -139,8 +139,8 @@ namespace VelvoMex.Tests
         [Fact]
         public void TheTabsListByStatusAndTheFiltersNarrowTheList()
         {
-            string r = "Nhận A " + tag, r2 = "Nhận B " + tag, h = "Hẹn " + tag, x = "XM " + tag, d = "Duyệt " + tag;
-            Seed((r, 1, 101), (r2, 1, 102), (h, 2, 101), (x, 3, 101), (d, 4, 101));
+            string r = "Nhận A " + tag, r2 = "Nhận B " + tag, h = "Hẹn " + tag, x = "XM " + tag, d = "Duyệt " + tag, g = "Giấy " + tag;
+            Seed((r, 1, 101), (r2, 1, 102), (h, 2, 101), (x, 3, 101), (d, 4, 101), (g, 5, 102));
             Assert.Contains(r, Screen); Assert.Contains(r2, Screen); Assert.DoesNotContain(h, Screen); Assert.DoesNotContain(d, Screen);
             Screen = Phone.Type("entry:", r2);
             Assert.DoesNotContain(r, Screen); Assert.Contains(r2, Screen);
@@ -148,7 +148,9 @@ namespace VelvoMex.Tests
             Screen = Phone.Type("Chọn Phường", "Phường 2");
             Assert.DoesNotContain(r, Screen); Assert.Contains(r2, Screen);
 
-            Phone.Tap(2); Phone.Type("switch", "on");
+            Screen = Phone.Tap(2);
+            Assert.Contains(g, Screen); Assert.DoesNotContain(d, Screen);
+            Phone.Type("switch", "on");
             Screen = Tap("Hẹn xác minh");
             Assert.Contains(h, Screen); Assert.DoesNotContain(x, Screen); Assert.DoesNotContain(d, Screen); Assert.DoesNotContain("more_vert", Screen);
             Screen = Tap("Đã xác minh");

@@ -4,6 +4,6 @@ namespace VelvoMex.Models
     {
         HenXacMinh = 2,
         XacMinh = 3,
-        CapGiay = 4
+        CapGiay = 5
     }
 }
