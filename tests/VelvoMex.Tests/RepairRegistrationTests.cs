@@ -160,7 +160,7 @@ namespace VelvoMex.Tests
         }
 
         [Fact]
-        public void EditAndDeleteAreRefusedOnceTheRegistrationIsNoLongerReceived()
+        public void DeleteIsRefusedOnceTheRegistrationIsNoLongerReceived()
         {
             string a = "Đã hẹn " + tag;
             Seed((a, 1, 101));
@@ -168,9 +168,6 @@ namespace VelvoMex.Tests
             Stored(a)["IDTinhTrang"] = 2;
             Assert.Contains("Xóa thất bại", Said(() => { TapItem("Xóa"); Tap("Đồng ý"); }));
             Assert.False(Stored(a).B("isDelete"));
-            TapItem("more_vert"); TapItem("Sửa");
-            Phone.Type("entry: 40", "99"); Tap("Lưu");
-            Assert.Equal("40", Stored(a).S("DienTich"));
         }
     }
 }

@@ -104,21 +104,23 @@ namespace VelvoMex.Tests
         [Fact]
         public void J03_SentReportsArePagedFilteredAndDeleted()
         {
-            for (int i = 0; i < 12; i++) Add(i < 3 ? 3 : 1, $"{tag}-{i:00}", -i, i % 4 == 0 ? 2 : 1, i % 2 == 0 ? 102 : 101);
+            for (int i = 0; i < 21; i++) Add(i < 3 ? 3 : 1, $"{tag}-{i:00}", -i, i % 4 == 0 ? 2 : 1, i % 2 == 0 ? 102 : 101);
             Tap("Phản ánh\nhiện trường"); Tap("Xem các phản ánh đã gửi");
-            for (int i = 0; i < 12; i++) Assert.Single(Screen.Split($"{tag}-{i:00}").Skip(1));
+            Assert.Equal(Enumerable.Range(0, 20).Select(i => $"{i:00}"), Rows());
+            Phone.Do("scroll");
+            Assert.Equal(Enumerable.Range(0, 21).Select(i => $"{i:00}"), Rows());
             Tap("Xả rác nơi công cộng");
-            Assert.Equal(new[] { "00", "04", "08" }, Rows());
+            Assert.Equal(new[] { "00", "04", "08", "12", "16", "20" }, Rows());
             Tap("Xả rác nơi công cộng");
             Phone.Tap("switch"); Phone.Type("Chọn Phường", "Phường 2");
-            Assert.Equal(new[] { "00", "02", "04", "06", "08", "10" }, Rows());
+            Assert.Equal(Enumerable.Range(0, 11).Select(i => $"{2 * i:00}"), Rows());
             Tap("Đã xử lý");
             Assert.Equal(new[] { "00", "02" }, Rows());
             Assert.DoesNotContain("delete.png", Screen);
             Tap("Chưa xử lý");
-            Assert.Equal(new[] { "04", "06", "08", "10" }, Rows());
+            Assert.Equal(Enumerable.Range(2, 9).Select(i => $"{2 * i:00}"), Rows());
             Img("delete.png");
-            Assert.Equal(new[] { "06", "08", "10" }, Rows());
+            Assert.Equal(Enumerable.Range(3, 8).Select(i => $"{2 * i:00}"), Rows());
             Assert.True(Mine().Single(v => v.S("ViTri") == tag + "-04").B("Deleted"));
         }
 
