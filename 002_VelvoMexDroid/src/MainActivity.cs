@@ -22,6 +22,7 @@ namespace VelvoMex.Droid
             Xamarin.Essentials.Platform.Init(this, savedInstanceState);
             Xamarin.Forms.Forms.Init(this, savedInstanceState);
             CachedImageRenderer.Init(true);
+            Stormlion.PhotoBrowser.Droid.Platform.Init(this);
             LoadApplication(new App(new AndroidInitializer()));
         }
 

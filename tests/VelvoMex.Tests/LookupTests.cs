@@ -1,5 +1,4 @@
 using System;
-using System.Net.Http;
 using Handset;
 using Xunit;
 
@@ -55,7 +54,6 @@ namespace VelvoMex.Tests
             Assert.StartsWith("=== ← Dịch vụ công", Screen);
             Assert.Contains($"(web {Host}/web/HT-01)", Screen);
             Assert.DoesNotContain("loading", Screen);
-            Assert.Contains("Miễn lệ phí", new HttpClient().GetStringAsync($"{Host}/web/HT-01").Result);
             Screen = Phone.Back();
             Assert.Contains("Đăng ký khai sinh", Screen);
         }

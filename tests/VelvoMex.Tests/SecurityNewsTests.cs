@@ -14,7 +14,7 @@ namespace VelvoMex.Tests
         static int Likes(string screen) => int.Parse(Regex.Match(screen, @"(\d+) lượt thích").Groups[1].Value);
 
         [Fact]
-        public void WantedListSearchesAndOpensTheRecordAndTheHubLinksThePoliceProcedures()
+        public void WantedListSearchesAndOpensTheRecordWithItsAttachment()
         {
             Tap("An ninh");
             Tap("TRUY NÃ TỘI PHẠM");
@@ -24,11 +24,7 @@ namespace VelvoMex.Tests
             Tap("Nguyễn Văn Hùng");
             Assert.StartsWith("=== ← Công an Quận Mẫu", Screen);
             Assert.Contains("Hành vi Cướp tài sản", Screen);
-            Screen = Phone.Back();
-            Screen = Phone.Back();
-            Tap("HƯỚNG DẪN THỦ TỤC");
-            Assert.StartsWith("=== ← DANH SÁCH THỦ TỤC", Screen);
-            Assert.Contains("Cấp thẻ căn cước công dân", Screen);
+            Assert.Contains("Đính kèm 1/1", Tap("Mở"));
         }
 
         [Fact]

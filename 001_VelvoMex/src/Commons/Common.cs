@@ -57,8 +57,6 @@ namespace VelvoMex.Commons
 
         public async Task<IList<MediaFileResult>> PickMultiPhotosAsync()
         {
-            var picker = DependencyService.Get<IMultiMediaPickerService>();
-            if (picker != null) return await picker.PickPhotosAsync();
             var file = await PickPhoto();
             return file == null ? null : new List<MediaFileResult> { new MediaFileResult { Path = file.Path, DataArray = MediaFile2ByteArray(file) } };
         }
