@@ -211,7 +211,7 @@ namespace VelvoMex.Tests
             Tap("Hồ sơ đã nộp");
             TapLast("(Đánh giá)");
             Phone.Tap(Nth("()", 1));
-            // Meanwhile rated from the dossier's confirmation page on another phone.
+            // Meanwhile rated from the dossier's confirmation page.
             Store.T("danhGiaDVTK").Add(new JsonObject { ["DonViThietKeID"] = 2, ["UserName"] = phone, ["HoSoID"] = h.S("HoSoID"), ["DanhGia"] = true });
             Tap("(Đánh giá đơn vị)");
             Assert.Contains("Gửi không thành công", Screen);

@@ -32,7 +32,7 @@ namespace VelvoMex.Tests
         public void TakeANumberAtACounterThenSeeItInTheHistoryAndOpenTheHelp()
         {
             LogIn(phone);
-            Assert.Contains("Quầy 2 - Đất đai, xây dựng · Số đang phục vụ:", Screen);
+            Assert.Contains("Quầy 2 - Đất đai, xây dựng · Số đã cấp:", Screen);
             TakeAt("Quầy 2");
             var so = Regex.Match(Screen, @"Lấy số thành công\. Số thứ tự của bạn là (\d+) tại Quầy 2").Groups[1].Value;
             Assert.NotEqual("", so);

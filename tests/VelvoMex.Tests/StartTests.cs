@@ -1,3 +1,4 @@
+using VelvoMex.Server;
 using Xunit;
 
 namespace VelvoMex.Tests
@@ -7,8 +8,7 @@ namespace VelvoMex.Tests
         [Fact]
         public void HomeShowsTheServersModulesAndATileOpensItsPage()
         {
-            Assert.Contains("Phản ánh", Screen);
-            Assert.Contains("Thủ tục", Screen);
+            lock (Store) foreach (var m in Store.T("modules")) Assert.Contains(m.S("TenModule"), Screen);
             Tap("Thủ tục");
             Assert.StartsWith("=== ← DANH SÁCH THỦ TỤC", Screen.ToUpperInvariant());
         }
