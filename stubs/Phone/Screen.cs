@@ -46,6 +46,9 @@ namespace Handset
             else if (p is IPageContainer<Page> c) Chain(c.CurrentPage, list, all);
         }
 
+        // The pages in view, outermost first: the top page, then what it shows (menu or detail, current page).
+        static List<Page> InView() { var chain = new List<Page>(); Chain(Top, chain, false); return chain; }
+
         // Sends Appearing/Disappearing to pages that came into or left view and lets web views load; true if anything changed.
         public bool Sync()
         {
@@ -67,8 +70,7 @@ namespace Handset
             else if (Top == null) lines.Add("(blank screen)");
             else
             {
-                var chain = new List<Page>();
-                Chain(Top, chain, false);
+                var chain = InView();
                 var page = chain.Last();
                 bool back = Main.Navigation.ModalStack.Count > 0 || chain.OfType<NavigationPage>().Any(n => n.Navigation.NavigationStack.Count > 1);
                 var menu = chain.OfType<FlyoutPage>().FirstOrDefault();
@@ -112,8 +114,7 @@ namespace Handset
         {
             if (dialogs.Count > 0) { var d = dialogs.Last(); Answer(d, d is AlertArguments ? (object)false : ((ActionSheetArguments)d).Cancel); return null; }
             if (Main == null) return "(nothing on screen)";
-            var chain = new List<Page>();
-            Chain(Top, chain, false);
+            var chain = InView();
             var open = chain.OfType<FlyoutPage>().FirstOrDefault(f => f.IsPresented);
             if (open != null) { open.IsPresented = false; return null; }
             var modal = Main.Navigation.ModalStack.LastOrDefault();
@@ -123,8 +124,7 @@ namespace Handset
 
         public string Menu()
         {
-            var chain = new List<Page>();
-            Chain(Top, chain, false);
+            var chain = InView();
             var f = chain.OfType<FlyoutPage>().FirstOrDefault();
             if (f == null) return "(no side menu here)";
             f.IsPresented = !f.IsPresented;

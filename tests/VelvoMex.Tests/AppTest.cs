@@ -20,6 +20,10 @@ namespace VelvoMex.Tests
         });
 
         protected static Server.Store Store => Server.ServerApp.StoreOf(server.Value);
+
+        // A small PNG that the camera or gallery hands back (`photo PATH`).
+        protected static readonly string Photo = Path.Combine(Path.GetTempPath(), "velvomex-test.png");
+        static AppTest() => File.WriteAllBytes(Photo, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAAECAIAAAAmkwkpAAAAEElEQVR4nGM4YWQERwzEcQDxIxLBm7UkwAAAAABJRU5ErkJggg=="));
         protected string Screen;
 
         protected AppTest()

@@ -12,9 +12,7 @@ namespace VelvoMex.Tests
     public class DesignUnitTests : AppTest
     {
         readonly string phone = "09" + Random.Shared.Next(10000000, 99999999), tag = Guid.NewGuid().ToString("N").Substring(0, 6),
-            cert = "CN" + Random.Shared.Next(100000000, 999999999), photo = Path.Combine(Path.GetTempPath(), "dvdv-test.png");
-
-        public DesignUnitTests() => File.WriteAllBytes(photo, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAAECAIAAAAmkwkpAAAAEElEQVR4nGM4YWQERwzEcQDxIxLBm7UkwAAAAABJRU5ErkJggg=="));
+            cert = "CN" + Random.Shared.Next(100000000, 999999999);
 
         int First(string pattern, string text) => int.Parse(Regex.Match(text, pattern).Groups[1].Value);
         string Row(string name) => Screen.Split('\n').Single(l => l.Contains("Tên chủ hộ: " + name));
@@ -28,7 +26,7 @@ namespace VelvoMex.Tests
             Phone.Type("Chọn phường", "Phường 1"); Phone.Type("Chọn đường", "Trần Hưng Đạo"); Phone.Type("Nhập email", tag + "@example.com");
             foreach (var f in new[] { "kinh doanh", "năng lực" })
             {
-                Phone.Do("photo " + photo);
+                Phone.Do("photo " + Photo);
                 Phone.Tap(First(Regex.Escape(f) + @"[^\[]*\[(\d+)\]", Phone.Show()));
                 Tap("Chụp hình");
             }

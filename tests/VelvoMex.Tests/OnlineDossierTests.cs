@@ -11,10 +11,7 @@ namespace VelvoMex.Tests
 {
     public class OnlineDossierTests : AppTest
     {
-        static readonly string Photo = Path.Combine(Path.GetTempPath(), "velvomex-dvc.png");
         readonly string phone = "09" + new Random().Next(10000000, 99999999);
-
-        public OnlineDossierTests() => File.WriteAllBytes(Photo, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC"));
 
         string Type(string what, string value) => Screen = Phone.Type(what, value);
         static int Nth(string text, int k) => Phone.Screen.Targets.Select((t, i) => (t, i)).Where(p => p.t.Text?.Contains(text) == true).ElementAt(k).i + 1;

@@ -13,9 +13,7 @@ namespace VelvoMex.Tests
 {
     public class RepairRegistrationTests : AppTest
     {
-        readonly string tag = Guid.NewGuid().ToString("N").Substring(0, 6), photo = Path.Combine(Path.GetTempPath(), "dksc-test.png");
-
-        public RepairRegistrationTests() => File.WriteAllBytes(photo, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAAECAIAAAAmkwkpAAAAEElEQVR4nGM4YWQERwzEcQDxIxLBm7UkwAAAAABJRU5ErkJggg=="));
+        readonly string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
 
         string Said(Action act)
         {
@@ -42,7 +40,7 @@ namespace VelvoMex.Tests
         }
 
         // Takes a photo into the category whose add button is item n.
-        void Attach(int n) { Phone.Do("photo " + photo); Phone.Tap(n); Screen = Tap("Chụp hình"); }
+        void Attach(int n) { Phone.Do("photo " + Photo); Phone.Tap(n); Screen = Tap("Chụp hình"); }
 
         // Registrations of this device as staff would have moved them: (name, status, ward).
         void Seed(params (string name, int tt, int phuong)[] rows)

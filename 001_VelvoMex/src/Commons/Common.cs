@@ -106,15 +106,7 @@ namespace VelvoMex.Commons
             else viewer.ShowDocumentFile(url);
         }
 
-        public async Task<string> MediaFile2Base64(MediaFile mediaFile)
-        {
-            using (var stream = mediaFile.GetStream())
-            using (var ms = new MemoryStream())
-            {
-                await stream.CopyToAsync(ms);
-                return Convert.ToBase64String(ms.ToArray());
-            }
-        }
+        public Task<string> MediaFile2Base64(MediaFile mediaFile) => Task.FromResult(Convert.ToBase64String(MediaFile2ByteArray(mediaFile)));
 
         public byte[] MediaFile2ByteArray(MediaFile mediaFile)
         {
