@@ -10,17 +10,20 @@ using Prism.Ioc;
 namespace VelvoMex.Droid
 {
     [Activity(Theme = "@style/MainTheme",
-            LaunchMode = LaunchMode.SingleTop,
+            LaunchMode = LaunchMode.SingleTask,
             ScreenOrientation = ScreenOrientation.Portrait,
             ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation | ConfigChanges.UiMode | ConfigChanges.ScreenLayout | ConfigChanges.SmallestScreenSize)]
     public class MainActivity : Xamarin.Forms.Platform.Android.FormsAppCompatActivity
     {
-        // A tapped notification's payload is handed to the push plugin by SplashActivity, which starts this activity.
+        // A tapped notification's payload is handed to the push plugin by SplashActivity, which starts this activity
+        // (SingleTask: the one already running, if any, so the page the push opens stays).
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
             Xamarin.Essentials.Platform.Init(this, savedInstanceState);
             Xamarin.Forms.Forms.Init(this, savedInstanceState);
+            Sharpnado.Presentation.Forms.Droid.SharpnadoInitializer.Initialize();
+            PanCardView.Droid.CardsViewRenderer.Preserve();
             CachedImageRenderer.Init(true);
             Stormlion.PhotoBrowser.Droid.Platform.Init(this);
             LoadApplication(new App(new AndroidInitializer()));

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using PanCardView.Controls;
-using PanCardView.EventArgs;
 using Xamarin.Forms;
 
 namespace PanCardView.EventArgs
@@ -35,8 +34,7 @@ namespace PanCardView
         public int SelectedIndex { get => (int)GetValue(SelectedIndexProperty); set => SetValue(SelectedIndexProperty, value); }
         public bool IsPanInteractionEnabled { get => (bool)GetValue(IsPanInteractionEnabledProperty); set => SetValue(IsPanInteractionEnabledProperty, value); }
         public int SlideShowDuration { get => (int)GetValue(SlideShowDurationProperty); set => SetValue(SlideShowDurationProperty, value); }
-        public event EventHandler<ItemAppearedEventArgs> ItemAppeared;
-        public View CurrentView { get; private set; }
+        View CurrentView { get; set; }
         bool _timer;
 
         public CardsView()
@@ -91,7 +89,6 @@ namespace PanCardView
                     CurrentView.BindingContext = items[i];
                     Children.Insert(0, CurrentView);
                 }
-                ItemAppeared?.Invoke(this, new ItemAppearedEventArgs(i, items[i]));
             }
             foreach (var ic in Children.OfType<IndicatorsControl>()) ic.Update(items.Count, i);
         }

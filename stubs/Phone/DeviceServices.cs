@@ -13,8 +13,8 @@ using Xamarin.Forms;
 
 namespace Handset
 {
-    public sealed class DeviceServices : IDevice, IGetToken, IMessageToast, IDocumentViewer, ISettingPrompt, IOpenAppSetting,
-        IFireBaseSubscribe, IThumbImageVideo, ICreateDirectory, IMobileFeature, IPlatformInitializer
+    public sealed class DeviceServices : IDevice, IGetToken, IMessageToast, IDocumentViewer, ISettingPrompt,
+        IFireBaseSubscribe, IThumbImageVideo, IMobileFeature, IPlatformInitializer
     {
         // Starts the phone with its data next to the settings file, with the camera and push commands.
         public static void Start()
@@ -35,10 +35,8 @@ namespace Handset
             DependencyService.RegisterSingleton<IMessageToast>(s);
             DependencyService.RegisterSingleton<IDocumentViewer>(s);
             DependencyService.RegisterSingleton<ISettingPrompt>(s);
-            DependencyService.RegisterSingleton<IOpenAppSetting>(s);
             DependencyService.RegisterSingleton<IFireBaseSubscribe>(s);
             DependencyService.RegisterSingleton<IThumbImageVideo>(s);
-            DependencyService.RegisterSingleton<ICreateDirectory>(s);
             DependencyService.RegisterSingleton<IMobileFeature>(s);
         }
 
@@ -69,24 +67,19 @@ namespace Handset
         public void ShowDocumentFile(string filepath) => Console.WriteLine($"[open document] {filepath}");
         public void ShowOnlineFile(string url) => Console.WriteLine($"[open document] {url}");
         public void Location() => Console.WriteLine("[settings] the phone asks to turn on location");
-        public void OpenAppSettings() => Console.WriteLine("[settings] app settings opened");
 
         public Task Subscribe(string topic)
         {
             CrossFirebasePushNotification.Current.Subscribe(topic);
-            Console.WriteLine($"[push] subscribed to {topic}");
             return Task.CompletedTask;
         }
 
         public ImageSource GenerateThumbImage(string url, long usecond)
         {
-            var file = Path.Combine(DirectoryPath("thumbs"), Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(url))) + ".png");
+            var file = Path.Combine(Directory.CreateDirectory(Path.Combine(Phone.DataDir, "files", "thumbs")).FullName, Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(url))) + ".png");
             if (!File.Exists(file)) File.WriteAllBytes(file, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg=="));
             return ImageSource.FromFile(file);
         }
-
-        public string DirectoryPath(string directoryName) => Directory.CreateDirectory(Path.Combine(Phone.DataDir, "files", directoryName)).FullName;
-        public string PictureDirectoryPath(string pictureDirectoryPath) => Directory.CreateDirectory(Path.Combine(Phone.DataDir, "Pictures", pictureDirectoryPath)).FullName;
 
         public Task<bool> CompressVideo(string inputPath, string outputPath)
         {

@@ -247,7 +247,8 @@ namespace Handset
 
         static string Short(string html)
         {
-            var t = System.Text.RegularExpressions.Regex.Replace(html ?? "", "<[^>]*>|\\s+", " ").Trim();
+            var src = System.Text.RegularExpressions.Regex.Replace(html ?? "", "<[^>]*\\ssrc=\"([^\"]*)\"[^>]*>", " $1 "); // a video or picture shows its address
+            var t = System.Text.RegularExpressions.Regex.Replace(src, "<[^>]*>|\\s+", " ").Trim();
             return t.Length > 80 ? t.Substring(0, 80) + "…" : t;
         }
 

@@ -1,21 +1,20 @@
-// Stand-in for Plugin.Clipboard: keeps the copied text.
+// Stand-in for Plugin.Clipboard: the phone prints the copied text.
+using System;
+
 namespace Plugin.Clipboard
 {
     public interface IClipboard
     {
         void SetText(string text);
-        string GetText();
     }
 
     public static class CrossClipboard
     {
-        public static IClipboard Current { get; } = new Memory();
+        public static IClipboard Current { get; } = new Printed();
 
-        class Memory : IClipboard
+        class Printed : IClipboard
         {
-            string _text;
-            public void SetText(string text) => _text = text;
-            public string GetText() => _text;
+            public void SetText(string text) => Console.WriteLine($"[clipboard] {text}");
         }
     }
 }

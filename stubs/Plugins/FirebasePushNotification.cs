@@ -1,7 +1,6 @@
-// Stand-in for Plugin.FirebasePushNotification: topic list and the opened-notification event, raised by the host through RaiseNotificationOpened.
+// Stand-in for Plugin.FirebasePushNotification: topic subscriptions are printed; the opened-notification event is raised by the host through RaiseNotificationOpened.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Plugin.FirebasePushNotification
 {
@@ -14,9 +13,7 @@ namespace Plugin.FirebasePushNotification
     public interface IFirebasePushNotification
     {
         event EventHandler<FirebasePushNotificationResponseEventArgs> OnNotificationOpened;
-        string[] SubscribedTopics { get; }
         void Subscribe(string topic);
-        void Unsubscribe(string topic);
         void UnsubscribeAll();
         void RaiseNotificationOpened(IDictionary<string, object> data);
         void ClearHandlers();
@@ -28,12 +25,9 @@ namespace Plugin.FirebasePushNotification
 
         class HostPush : IFirebasePushNotification
         {
-            readonly List<string> _topics = new List<string>();
             public event EventHandler<FirebasePushNotificationResponseEventArgs> OnNotificationOpened;
-            public string[] SubscribedTopics { get { lock (_topics) return _topics.ToArray(); } }
-            public void Subscribe(string topic) { lock (_topics) if (!_topics.Contains(topic)) _topics.Add(topic); }
-            public void Unsubscribe(string topic) { lock (_topics) _topics.Remove(topic); }
-            public void UnsubscribeAll() { lock (_topics) _topics.Clear(); }
+            public void Subscribe(string topic) => Console.WriteLine($"[push] subscribed to {topic}");
+            public void UnsubscribeAll() => Console.WriteLine("[push] unsubscribed from every topic");
             public void RaiseNotificationOpened(IDictionary<string, object> data) =>
                 OnNotificationOpened?.Invoke(this, new FirebasePushNotificationResponseEventArgs(data));
             public void ClearHandlers() => OnNotificationOpened = null;

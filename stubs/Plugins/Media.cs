@@ -6,27 +6,17 @@ using Plugin.Media.Abstractions;
 
 namespace Plugin.Media.Abstractions
 {
-    public enum PhotoSize { Small, Medium, Large, Full, Custom, MaxWidthHeight }
-    public enum VideoQuality { Low, Medium, High }
-
     public class StoreCameraMediaOptions
     {
         public string Directory { get; set; }
         public string Name { get; set; }
-        public PhotoSize PhotoSize { get; set; } = PhotoSize.Full;
         public int CompressionQuality { get; set; } = 100;
-        public bool SaveToAlbum { get; set; }
     }
 
-    public class StoreVideoOptions : StoreCameraMediaOptions
-    {
-        public VideoQuality Quality { get; set; } = VideoQuality.High;
-        public TimeSpan DesiredLength { get; set; } = TimeSpan.FromMinutes(10);
-    }
+    public class StoreVideoOptions : StoreCameraMediaOptions { }
 
     public class PickMediaOptions
     {
-        public PhotoSize PhotoSize { get; set; } = PhotoSize.Full;
         public int CompressionQuality { get; set; } = 100;
     }
 
@@ -41,15 +31,9 @@ namespace Plugin.Media.Abstractions
     public interface IMedia
     {
         Task<bool> Initialize();
-        bool IsCameraAvailable { get; }
-        bool IsTakePhotoSupported { get; }
-        bool IsPickPhotoSupported { get; }
-        bool IsTakeVideoSupported { get; }
-        bool IsPickVideoSupported { get; }
         Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options);
         Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null);
         Task<MediaFile> TakeVideoAsync(StoreVideoOptions options);
-        Task<MediaFile> PickVideoAsync();
     }
 }
 
@@ -63,15 +47,9 @@ namespace Plugin.Media
         class HostMedia : IMedia
         {
             public Task<bool> Initialize() => Task.FromResult(true);
-            public bool IsCameraAvailable => true;
-            public bool IsTakePhotoSupported => true;
-            public bool IsPickPhotoSupported => true;
-            public bool IsTakeVideoSupported => true;
-            public bool IsPickVideoSupported => true;
             public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options) => Next();
             public Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null) => Next();
             public Task<MediaFile> TakeVideoAsync(StoreVideoOptions options) => Next();
-            public Task<MediaFile> PickVideoAsync() => Next();
 
             static Task<MediaFile> Next()
             {

@@ -13,7 +13,6 @@ namespace Plugin.Permissions.Abstractions
     {
         Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission);
         Task<Dictionary<Permission, PermissionStatus>> RequestPermissionsAsync(params Permission[] permissions);
-        Task<bool> ShouldShowRequestPermissionRationaleAsync(Permission permission);
     }
 }
 
@@ -28,7 +27,6 @@ namespace Plugin.Permissions
             public Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission) => Task.FromResult(PermissionStatus.Granted);
             public Task<Dictionary<Permission, PermissionStatus>> RequestPermissionsAsync(params Permission[] permissions) =>
                 Task.FromResult(permissions.Distinct().ToDictionary(p => p, p => PermissionStatus.Granted));
-            public Task<bool> ShouldShowRequestPermissionRationaleAsync(Permission permission) => Task.FromResult(false);
         }
     }
 }

@@ -100,7 +100,7 @@ public static class ServerApp
         {
             var o = h(c);
             res = o as IResult ?? Results.Text(JsonSerializer.Serialize(o, J.Opts).Replace("~host/", c.Base + "/"), "application/json; charset=utf-8");
-            if (HttpMethods.IsPost(req.Method)) store.Save();
+            store.Save();
         }
         await res.ExecuteAsync(http);
     }

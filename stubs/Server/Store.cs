@@ -14,6 +14,7 @@ public class Store
     public readonly Dictionary<string, (string Code, DateTime Until)> Otp = new();
     public readonly HashSet<string> IssuedTokens = new();
     public readonly string FilesRoot, DataFile;
+    string _saved;
 
     public Store(string dataFile = null, string filesRoot = null)
     {
@@ -41,12 +42,13 @@ public class Store
 
     public List<string> StaffTokens(string area) => T("staff").Where(s => s.S("Area") == area).Select(s => s.S("Token")).ToList();
 
+    /// Writes the tables to DataFile when they changed since the last write (called after every request, GETs change data too).
     public void Save()
     {
         if (DataFile == null) return;
         var o = new JsonObject();
         foreach (var (k, v) in Tables) o[k] = new JsonArray(v.Select(x => (JsonNode)x.DeepClone()).ToArray());
-        File.WriteAllText(DataFile, o.ToJsonString(J.Opts));
+        if (o.ToJsonString(J.Opts) is var json && json != _saved) File.WriteAllText(DataFile, _saved = json);
     }
 
     public string Full(string rel)

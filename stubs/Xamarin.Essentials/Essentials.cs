@@ -2,7 +2,6 @@
 using System;
 using System.Globalization;
 using System.Reflection;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
@@ -33,9 +32,7 @@ namespace Xamarin.Essentials
 
     public class GeolocationRequest
     {
-        public GeolocationRequest() { }
-        public GeolocationRequest(GeolocationAccuracy accuracy) => DesiredAccuracy = accuracy;
-        public GeolocationRequest(GeolocationAccuracy accuracy, TimeSpan timeout) : this(accuracy) => Timeout = timeout;
+        public GeolocationRequest(GeolocationAccuracy accuracy, TimeSpan timeout) { DesiredAccuracy = accuracy; Timeout = timeout; }
         public TimeSpan Timeout { get; set; }
         public GeolocationAccuracy DesiredAccuracy { get; set; } = GeolocationAccuracy.Default;
     }
@@ -48,7 +45,6 @@ namespace Xamarin.Essentials
         public double Latitude { get; set; }
         public double Longitude { get; set; }
         public double? Accuracy { get; set; }
-        public override string ToString() => $"Latitude: {Latitude}, Longitude: {Longitude}";
     }
 
     public static class Geolocation
@@ -59,8 +55,6 @@ namespace Xamarin.Essentials
             return new Location(double.Parse(p[0], CultureInfo.InvariantCulture), double.Parse(p[1], CultureInfo.InvariantCulture)) { Accuracy = 10 };
         }
         public static Task<Location> GetLastKnownLocationAsync() => Task.FromResult(Fix());
-        public static Task<Location> GetLocationAsync() => Task.FromResult(Fix());
         public static Task<Location> GetLocationAsync(GeolocationRequest request) => Task.FromResult(Fix());
-        public static Task<Location> GetLocationAsync(GeolocationRequest request, CancellationToken cancelToken) => Task.FromResult(Fix());
     }
 }

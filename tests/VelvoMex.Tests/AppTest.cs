@@ -25,6 +25,8 @@ namespace VelvoMex.Tests
         protected static readonly string Photo = Path.Combine(Path.GetTempPath(), "velvomex-test.png");
         static AppTest() => File.WriteAllBytes(Photo, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAAECAIAAAAmkwkpAAAAEElEQVR4nGM4YWQERwzEcQDxIxLBm7UkwAAAAABJRU5ErkJggg=="));
         protected string Screen;
+        // What the phone printed while the app started.
+        protected readonly string AtStart;
 
         protected AppTest()
         {
@@ -34,8 +36,22 @@ namespace VelvoMex.Tests
             Environment.SetEnvironmentVariable("VELVOMEX_SETTINGS_FILE", Path.Combine(dir, "settings.json"));
             DeviceServices.Start();
             App.IsDonViDoVe = false; // static: unset at each start of the app
-            Screen = Phone.Run(() => new App(new DeviceServices()).SendStart());
+            Phone.Loop.Crashes.Clear();
+            AtStart = Printed(() => Screen = Phone.Run(() => new App(new DeviceServices()).SendStart()));
         }
+
+        // What the phone prints (toasts, pushes, opened links and documents) while the action runs.
+        protected static string Printed(Action act)
+        {
+            var old = Console.Out;
+            var w = new StringWriter();
+            Console.SetOut(w);
+            try { act(); } finally { Console.SetOut(old); }
+            return w.ToString();
+        }
+
+        // The phone's device id, which the app sends as its Imei.
+        protected static string DeviceId => new DeviceServices().GetIdentifier().GetAwaiter().GetResult();
 
         // Taps the first thing on the screen that shows this text.
         protected string Tap(string text) => Screen = Phone.Tap(text);

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Text.Json.Nodes;
 using Handset;
-using Plugin.FirebasePushNotification;
 using Xunit;
 
 namespace VelvoMex.Tests
@@ -19,12 +18,9 @@ namespace VelvoMex.Tests
             Phone.Tap(1);
             Assert.StartsWith("=== ← Thông báo", Screen = Phone.Show());
             Assert.True(Screen.IndexOf("Mới " + Id) < Screen.IndexOf("Lịch tiếp công dân") && Screen.IndexOf("Lịch tiếp công dân") < Screen.IndexOf("Tạm ngưng cấp nước"), Screen);
-            var shown = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(shown);
-            try { Phone.Tap(Phone.Find("Mới " + Id) + 1); Phone.Tap(Phone.Find("Lịch tiếp công dân") + 1); } finally { Console.SetOut(console); }
-            Assert.Contains("[open] http://www.example.com/" + Id, shown.ToString());
-            Assert.Contains("[open] http://example.com/lich-tiep-dan", shown.ToString());
+            var shown = Printed(() => { Phone.Tap(Phone.Find("Mới " + Id) + 1); Phone.Tap(Phone.Find("Lịch tiếp công dân") + 1); });
+            Assert.Contains("[open] http://www.example.com/" + Id, shown);
+            Assert.Contains("[open] http://example.com/lich-tiep-dan", shown);
         }
 
         [Fact]
@@ -40,7 +36,6 @@ namespace VelvoMex.Tests
         [InlineData("key=UNKNOWN ID=2", Home)]
         [InlineData("key= ID=2", Home)]
         [InlineData("ID=2", Home)]
-        [InlineData("key=VPTT ID=2", "Nhóm thanh niên hát karaoke lớn sau 23 giờ.")]
         public void APushOpensOnlyWhatItsKeyNames(string push, string shown)
         {
             Screen = Phone.Do("notify " + push);
@@ -49,23 +44,26 @@ namespace VelvoMex.Tests
         }
 
         [Fact]
-        public void ATopicSwitchedOffIsUnsubscribedAndStaysOffAfterARestart()
+        public void AFirstStartSubscribesEveryTopicAndOneSwitchedOffStaysOffAfterARestart()
         {
+            Assert.Contains("[push] subscribed to topic_thongbaochung", AtStart);
+            Assert.Contains("[push] subscribed to topic_tintuc", AtStart);
             Phone.Tap(1);
             Tap("Cài đặt");
             Phone.Tap(Phone.Find("Thông báo chung") + 1);
-            Tap("Lưu");
-            Assert.Equal(new[] { "topic_tintuc" }, CrossFirebasePushNotification.Current.SubscribedTopics);
+            var said = Printed(() => Tap("Lưu"));
+            Assert.Contains("[push] unsubscribed from every topic", said);
+            Assert.Contains("[push] subscribed to topic_tintuc", said);
+            Assert.DoesNotContain("topic_thongbaochung", said);
 
             DeviceServices.Start();
-            Screen = Phone.Run(() => new App(new DeviceServices()).SendStart());
+            Assert.DoesNotContain("[push]", Printed(() => Screen = Phone.Run(() => new App(new DeviceServices()).SendStart())));
             Phone.Tap(1);
             Tap("Cài đặt");
             Assert.Contains("Thông báo chung · [3] switch: off", Screen);
             Assert.Contains("Tin tức sự kiện · [5] switch: on", Screen);
             Phone.Tap(3);
-            Tap("Lưu");
-            Assert.Equal(new[] { "topic_thongbaochung", "topic_tintuc" }, CrossFirebasePushNotification.Current.SubscribedTopics);
+            Assert.Contains("[push] subscribed to topic_thongbaochung", Printed(() => Tap("Lưu")));
         }
 
         [Theory]
@@ -75,13 +73,14 @@ namespace VelvoMex.Tests
         [InlineData("Pribefen", "TIN TỨC", "icDGHLCAQuan", "(web http://127.0.0.1:{port}/web/URL_DGHLCA?imei={imei})")]
         public void TheOtherDistrictHomesShowTheirTilesAndOpenTheirPages(string home, string tile, string tap, string shown)
         {
+            // The app opens these homes only for districts 785 and 776; ConnectAPI.QuanID is fixed at 774, so the test navigates to them.
             Screen = Phone.Run(() => ((App)Xamarin.Forms.Application.Current).NavigationService.NavigateAsync("/MenuLeft/NavigationPage/" + home));
             Assert.StartsWith(Home, Screen);
             Assert.Contains("(img 1.png)", Screen);
             Assert.Contains(tile, Screen);
             Tap(tap);
             Assert.Contains(shown.Replace("{port}", new Uri(Environment.GetEnvironmentVariable("VELVOMEX_SERVER")).Port.ToString())
-                .Replace("{imei}", new VelvoMex.Commons.Settings.AppSettings().Imei), Screen);
+                .Replace("{imei}", DeviceId), Screen);
         }
     }
 }

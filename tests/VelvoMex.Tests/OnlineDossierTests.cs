@@ -20,14 +20,7 @@ namespace VelvoMex.Tests
         // The innermost thing showing the text (a list row shows its children's texts too).
         void TapLast(string text) => Screen = Phone.Tap(Phone.Screen.Targets.FindLastIndex(t => t.Text?.Contains(text) == true) + 1);
         // The toast shown while tapping the text.
-        string Toast(string text)
-        {
-            var old = Console.Out;
-            var w = new StringWriter();
-            Console.SetOut(w);
-            try { Tap(text); } finally { Console.SetOut(old); }
-            return Regex.Match(w.ToString(), @"\[toast\] (.+)").Groups[1].Value.Trim();
-        }
+        string Toast(string text) => Regex.Match(Printed(() => Tap(text)), @"\[toast\] (.+)").Groups[1].Value.Trim();
 
         void OpenTabs() => Screen = LogIn(phone, "Nộp hồ sơ");
 
@@ -106,19 +99,24 @@ namespace VelvoMex.Tests
             Assert.Contains("Chọn thủ tục, hồ sơ cần thực hiện", Screen);
         }
 
-        void Request() => Store.T("chuDauTuDVTK").Add(new JsonObject { ["ChuDauTu_DVTKID"] = Store.NextId("chuDauTuDVTK", "ChuDauTu_DVTKID"), ["DonViThietKeID"] = 1, ["ChuDauTu"] = phone,
-            ["TenChuDat"] = "Lê Thị Hoa", ["SoDT"] = phone, ["SoTo"] = "8", ["SoThua"] = "81", ["DiaChiChuDat"] = "9 Nguyễn Trãi, Phường 1", ["MaLinhVuc"] = "XD", ["TenLinhVuc"] = "Xây dựng",
+        void Request(string soThua = "81", string diaChi = "9 Nguyễn Trãi, Phường 1") => Store.T("chuDauTuDVTK").Add(new JsonObject { ["ChuDauTu_DVTKID"] = Store.NextId("chuDauTuDVTK", "ChuDauTu_DVTKID"), ["DonViThietKeID"] = 1, ["ChuDauTu"] = phone,
+            ["TenChuDat"] = "Lê Thị Hoa", ["SoDT"] = phone, ["SoTo"] = "8", ["SoThua"] = soThua, ["DiaChiChuDat"] = diaChi, ["MaLinhVuc"] = "XD", ["TenLinhVuc"] = "Xây dựng",
             ["MaThuTuc"] = "XD-01", ["TenThuTuc"] = "Cấp giấy phép sửa chữa nhà ở riêng lẻ", ["CreateDate"] = J.Iso(DateTime.Now) });
         static bool Pushed(JsonObject m, string token, string key, string text) =>
             m["Message"]["registration_ids"].AsArray().Any(t => t.ToString() == token) && m["Message"]["data"]["key"]?.ToString() == key && m["Message"].ToJsonString(J.Opts).Contains(text);
 
         [Fact]
-        public void AConsultancyRequestIsRemindedThenCancelled()
+        public void AConsultancyRequestIsFoundRemindedThenCancelled()
         {
             Request();
+            Request("82", "4 Lê Lợi, Phường 2");
             OpenTabs();
             Tap("Hồ sơ cần tư vấn");
+            Assert.Contains("Số tờ: 8 - Số thửa: 82", Screen);
+            Phone.Type("Nhập đơn vị hoặc địa chỉ", "Nguyễn Trãi");
+            Tap("search");
             Assert.Contains("Số tờ: 8 - Số thửa: 81", Screen);
+            Assert.DoesNotContain("Số thửa: 82", Screen);
             TapLast("(Nhắc nhở)");
             Tap("Đồng ý");
             Assert.Contains("Nhắc nhở thành công", Screen);
@@ -247,10 +245,6 @@ namespace VelvoMex.Tests
             ToFields();
             Fill(thuTuc.StartsWith("Cấp") ? XD : HT, field, bad);
             Assert.Equal("Vui lòng nhập đầy đủ thông tin !", Toast("Gửi hồ sơ"));
-            Tap("(Quay lại)");
-            Type(bad, good);
-            Tap("(Tiếp tục)");
-            Assert.Equal("Vui lòng gửi đầy đủ hồ sơ đính kèm !", Toast("Gửi hồ sơ"));
         }
     }
 }

@@ -31,8 +31,7 @@ namespace VelvoMex.Tests
             Assert.StartsWith("=== ← DANH SÁCH Ý KIẾN CỬ TRI", Screen);
             Assert.Contains("Vỉa hè " + Id + " · Ngày Nhận: " + DateTime.Now.ToString("dd/MM/yyyy") + " · Nội Dung : Môi trường", Screen);
             var stored = Store.T("yKien").Single(y => y["TenTinNong"]?.ToString() == "Vỉa hè " + Id);
-            Assert.Equal(new AppSettings().Imei, stored["Imei"].ToString());
-            Assert.NotEqual("", stored["Imei"].ToString());
+            Assert.Equal(DeviceId, stored["Imei"].ToString());
             Screen = Phone.Tap(Phone.Find("Vỉa hè " + Id) + 1);
             Assert.StartsWith("=== ← Nội dung ý kiến", Screen);
             Assert.Contains("Lê An - 0909000111 - an@example.com - 5 Lê Lợi", Screen);
@@ -81,11 +80,7 @@ namespace VelvoMex.Tests
         {
             Phone.Do("menu");
             Assert.Contains("Phiên bản v " + Xamarin.Essentials.AppInfo.VersionString, Tap("Thông tin ứng dụng"));
-            var shown = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(shown);
-            try { Tap("Website"); } finally { Console.SetOut(console); }
-            Assert.Contains("[open] http://vendor-site.example/", shown.ToString());
+            Assert.Contains("[open] http://vendor-site.example/", Printed(() => Tap("Website")));
             Phone.Do("menu");
             Tap("Điều khoản sử dụng");
             Assert.StartsWith("=== ← CHÍNH SÁCH BẢO MẬT", Tap("Chính sách bảo mật"));

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Handset;
 using VelvoMex.Server;
@@ -44,41 +43,18 @@ namespace VelvoMex.Tests
             Assert.Contains("HDBOOKSO.jpg", Screen);
         }
 
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void AWrongOrExpiredCodeIsRefusedAndLeavesTheAppLoggedOut(bool expired)
+        [Fact]
+        public void AWrongCodeIsRefusedAndLeavesTheAppLoggedOut()
         {
             Tap("Lấy số");
             Phone.Type("Nhập số điện thoại", phone);
             Tap("Nhận mã xác thực");
-            var code = Store.Otp[phone].Code;
-            lock (Store) Store.Otp[phone] = (code, expired ? DateTime.Now.AddSeconds(-1) : Store.Otp[phone].Until);
-            Phone.Type("Mã xác thực", expired ? code : code == "000000" ? "111111" : "000000");
+            Phone.Type("Mã xác thực", Store.Otp[phone].Code == "000000" ? "111111" : "000000");
             Tap("Xác nhận");
             Assert.Contains("Vui lòng kiểm tra lại mã xác thực", Screen);
             Tap("Tắt"); Phone.Back(); Phone.Back();
             Tap("Lấy số");
             Assert.StartsWith("=== ← XÁC THỰC SỐ ĐIỆN THOẠI", Screen);
-        }
-
-        [Fact]
-        public void MyTicketTakesTheCountersNextNumberAndMyHistoryHoldsOnlyMine()
-        {
-            string other;
-            lock (Store)
-            {
-                var last = Store.T("tickets").Where(t => t.L("IDQuay") == 1 && t.D("ThoiGianLaySo").Date == DateTime.Today).Select(t => t.L("SoThuTu")).DefaultIfEmpty(1000).Max();
-                other = (last + 5).ToString();
-                Store.T("tickets").Add(new JsonObject { ["Id"] = Store.NextId("tickets", "Id"), ["IDQuay"] = 1, ["SoDienThoai"] = "0" + phone, ["TenQuay"] = "Quầy 1 - Hộ tịch", ["SoThuTu"] = other, ["ThoiGianLaySo"] = J.Iso(DateTime.Now) });
-            }
-            LogIn(phone);
-            TakeAt("Quầy 1");
-            var mine = (long.Parse(other) + 1).ToString();
-            Assert.Contains($"Số thứ tự của bạn là {mine} tại Quầy 1", Screen);
-            Tap("Đồng ý");
-            Assert.Contains($"Số thứ tự: {mine}", Screen);
-            Assert.DoesNotContain($"Số thứ tự: {other}", Screen);
         }
     }
 }

@@ -11,12 +11,9 @@ namespace VelvoMex.Tests
         // Runs act and returns the path of the document the phone says it opens.
         static string Opened(Action act)
         {
-            var old = Console.Out;
-            var w = new StringWriter();
-            Console.SetOut(w);
-            try { act(); } finally { Console.SetOut(old); }
-            var m = Regex.Match(w.ToString(), @"\[open document\] (.+)");
-            Assert.True(m.Success, "nothing opened:\n" + w);
+            var said = Printed(act);
+            var m = Regex.Match(said, @"\[open document\] (.+)");
+            Assert.True(m.Success, "nothing opened:\n" + said);
             return m.Groups[1].Value.Trim();
         }
 
@@ -78,8 +75,8 @@ namespace VelvoMex.Tests
             Tap("HƯỚNG DẪN THỦ TỤC");
             Open("Đăng ký thường trú");
             Tap("Tài liệu");
-            App.IsBackground = true;
-            try { Tap("⭳"); } finally { App.IsBackground = false; }
+            Phone.Run(() => Xamarin.Forms.Application.Current.SendSleep());
+            try { Tap("⭳"); } finally { Phone.Run(() => Xamarin.Forms.Application.Current.SendResume()); }
             Assert.DoesNotContain("snackbar", Screen);
             var path = Opened(() => Tap("notification: Tải thành công: CT01.doc"));
             Assert.Equal(ServerFile("Templates/CT01.doc"), File.ReadAllBytes(path));
@@ -94,8 +91,7 @@ namespace VelvoMex.Tests
             Assert.Contains("v40a.png", Screen);
             Screen = Phone.Do("swipe left");
             Assert.StartsWith("=== ← Đính kèm 2/3", Screen);
-            Tap("icon_play_overlay");
-            Assert.Contains("/Upload/VPTT/v40.mp4", Screen);
+            Assert.Contains("(web " + Environment.GetEnvironmentVariable("VELVOMEX_SERVER") + "/App.Q5/WebSite/Upload/VPTT/v40.mp4)", Tap("icon_play_overlay"));
             Tap("Đóng");
             Assert.StartsWith("=== ← Đính kèm 2/3", Screen);
             Screen = Phone.Do("swipe left");

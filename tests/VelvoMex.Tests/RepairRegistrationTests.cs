@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Handset;
@@ -14,14 +13,6 @@ namespace VelvoMex.Tests
     public class RepairRegistrationTests : AppTest
     {
         readonly string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
-
-        string Said(Action act)
-        {
-            var old = Console.Out; var w = new StringWriter();
-            Console.SetOut(w);
-            try { act(); } finally { Console.SetOut(old); }
-            return w.ToString();
-        }
 
         // Taps the item showing exactly this text, not a list row that holds it.
         void TapItem(string text) => Screen = Phone.Tap(int.Parse(Regex.Match(Phone.Show(), $@"\[(\d+)\] {Regex.Escape(text)}").Groups[1].Value));
@@ -46,7 +37,7 @@ namespace VelvoMex.Tests
         void Seed(params (string name, int tt, int phuong)[] rows)
         {
             Tap("Đăng ký\nsửa chữa");
-            var imei = File.ReadAllText(Path.Combine(Phone.DataDir, "device-id.txt")).Trim();
+            var imei = DeviceId;
             int i = 0;
             foreach (var (name, tt, phuong) in rows)
                 Store.T("congTrinh").Add(new JsonObject
@@ -71,7 +62,7 @@ namespace VelvoMex.Tests
             var o = Stored(name);
             Assert.Equal(1, o.L("IDTinhTrang"));
             Assert.Equal(3, J.Split(o.S("FileHTCT")).Count(p => p.StartsWith("/Upload/DKSC/")));
-            Assert.Equal(File.ReadAllText(Path.Combine(Phone.DataDir, "device-id.txt")).Trim(), o.S("ImeiNguoiGui"));
+            Assert.Equal(DeviceId, o.S("ImeiNguoiGui"));
         }
 
         [Fact]
@@ -96,10 +87,7 @@ namespace VelvoMex.Tests
             Assert.Contains($"Người gửi: {keep}", Screen);
             Assert.Contains("Diện tích (m²): 65", Screen);
             Tap("Tệp đính kèm"); Tap("seed1.png");
-            string url = null;
-            Phone.Run(() => url = ((ViewModels.ExtendPage.ViewMediaViewModel)((NavigationPage)((FlyoutPage)Application.Current.MainPage).Detail).CurrentPage.BindingContext).ArrImage[0].ImageURL);
-            Assert.EndsWith("/App.Q5/WebSite/Upload/DKSC/seed1.png", url);
-            Assert.True(new HttpClient().GetAsync(url).Result.IsSuccessStatusCode);
+            Assert.Contains("[photobrowser] show: " + Environment.GetEnvironmentVariable("VELVOMEX_SERVER") + "/App.Q5/WebSite/Upload/DKSC/seed1.png", Printed(() => Tap("(img seed1.png)")));
             Phone.Back();
             Tap("Quá trình xử lý");
             Assert.Contains("Người dân cập nhật thông tin đăng ký.", Screen);
@@ -121,13 +109,13 @@ namespace VelvoMex.Tests
             var name = "Sai " + tag;
             Fill(name, "912345678");
             Attach(7); Attach(6);
-            Assert.Contains("Số điện thoại nhập không đúng", Said(() => Tap("Gửi hồ sơ")));
+            Assert.Contains("Số điện thoại nhập không đúng", Printed(() => Tap("Gửi hồ sơ")));
             Tap("Quay lại"); Tap("Quay lại");
             Phone.Type("entry: 912345678", "0912345678");
             Tap("Tiếp tục"); Tap("Tiếp tục");
-            Assert.Contains("Vui lòng gửi đầy đủ hồ sơ đính kèm !", Said(() => Tap("Gửi hồ sơ")));
+            Assert.Contains("Vui lòng gửi đầy đủ hồ sơ đính kèm !", Printed(() => Tap("Gửi hồ sơ")));
             for (int i = 0; i < 5; i++) Attach(5);
-            Assert.Contains("Tải tối đa chỉ 5 tập tin", Said(() => Attach(5)));
+            Assert.Contains("Tải tối đa chỉ 5 tập tin", Printed(() => Attach(5)));
             Assert.Equal(7, Screen.Split("(img ").Length - 1);
             Assert.Null(Stored(name));
             Tap("Gửi hồ sơ");
@@ -164,7 +152,7 @@ namespace VelvoMex.Tests
             Seed((a, 1, 101));
             TapItem("more_vert");
             Stored(a)["IDTinhTrang"] = 2;
-            Assert.Contains("Xóa thất bại", Said(() => { TapItem("Xóa"); Tap("Đồng ý"); }));
+            Assert.Contains("Xóa thất bại", Printed(() => { TapItem("Xóa"); Tap("Đồng ý"); }));
             Assert.False(Stored(a).B("isDelete"));
         }
     }

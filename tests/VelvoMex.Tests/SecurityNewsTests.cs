@@ -41,7 +41,7 @@ namespace VelvoMex.Tests
             int before = Likes(Screen);
             Tap("Thích");
             Assert.Equal(before + 1, Likes(Screen));
-            Assert.Contains(Store.T("likes"), l => l.S("K") == "TinTucCongAn" && l.S("ID") == "3" && l.S("Imei") == File.ReadAllText(Path.Combine(Phone.DataDir, "device-id.txt")));
+            Assert.Contains(Store.T("likes"), l => l.S("K") == "TinTucCongAn" && l.S("ID") == "3" && l.S("Imei") == DeviceId);
             Tap("Thích");
             Assert.Equal(before, Likes(Screen));
         }
@@ -55,11 +55,7 @@ namespace VelvoMex.Tests
             Tap("BÁO TIN");
             Assert.Contains("Đối tượng Lê Thị Mai", Screen);
             Screen = Phone.Type("Họ và tên", name);
-            var console = Console.Out;
-            var seen = new StringWriter();
-            Console.SetOut(seen);
-            try { Tap("(BÁO TIN)"); } finally { Console.SetOut(console); }
-            Assert.Contains("Vui lòng nhập thông tin liên lạc", seen.ToString());
+            Assert.Contains("Vui lòng nhập thông tin liên lạc", Printed(() => Tap("(BÁO TIN)")));
             Assert.DoesNotContain(Store.T("baoTin"), t => t.S("HoTenNguoiBaoCao") == name);
             Screen = Phone.Type("Số điện thoại", "0909111222");
             Tap("(BÁO TIN)");

@@ -13,19 +13,18 @@ namespace VelvoMex.Tests
     {
         static readonly string Dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "velvomex-vptt")).FullName;
         readonly string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
-        string imei => new DeviceServices().GetIdentifier().GetAwaiter().GetResult();
 
         static string File(string name, byte[] data) { var p = Path.Combine(Dir, name); System.IO.File.WriteAllBytes(p, data); return p; }
         static readonly byte[] Png = { 137, 80, 78, 71, 13, 10, 26, 10, 1, 2 }, Mp4 = { 0, 0, 0, 24, 102, 116, 121, 112, 3 };
 
         void Media(string path, string how) { Phone.Do("photo " + path); Img("camera.png"); Tap(how); }
-        JsonObject[] Mine() { lock (Store) return Store.T("viPham").Where(v => v.S("Imei") == imei).ToArray(); }
+        JsonObject[] Mine() { lock (Store) return Store.T("viPham").Where(v => v.S("Imei") == DeviceId).ToArray(); }
         JsonObject Add(long tinhTrang, string viTri, int ngay = 0, long loaiVP = 1, long phuong = 101)
         {
             lock (Store)
             {
                 var v = new JsonObject { ["ViPhamID"] = Store.NextId("viPham", "ViPhamID"), ["LoaiPA"] = loaiVP < 4 ? 1 : 2, ["LoaiViPhamID"] = loaiVP.ToString(), ["TenLoaiViPham"] = "Loại " + loaiVP,
-                    ["PhuongID"] = phuong, ["ViTri"] = viTri, ["NoiDungPhanAnh"] = "Nội dung " + viTri, ["URL1"] = "/Upload/VPTT/seed1.png", ["Imei"] = imei,
+                    ["PhuongID"] = phuong, ["ViTri"] = viTri, ["NoiDungPhanAnh"] = "Nội dung " + viTri, ["URL1"] = "/Upload/VPTT/seed1.png", ["Imei"] = DeviceId,
                     ["ThoiGianPhanAnh"] = J.Iso(DateTime.Now.AddDays(ngay)), ["TinhTrangID"] = tinhTrang, ["Hailong"] = false };
                 Store.T("viPham").Add(v);
                 return v;
@@ -152,7 +151,7 @@ namespace VelvoMex.Tests
                 var p = Assert.Single(Store.T("phanAnh"), x => x.S("ViPhamID") == v.S("ViPhamID"));
                 Assert.Equal(("Lê Văn " + tag, "0909555666", "Vẫn còn vi phạm " + tag), (p.S("TenNguoiPhanAnh"), p.S("ThongTinLienLac"), p.S("NoiDung")));
                 Assert.True(v.B("Hailong"));
-                Assert.Contains(Store.T("likes"), l => l.S("ID") == v.S("ViPhamID") && l.S("Imei") == imei);
+                Assert.Contains(Store.T("likes"), l => l.S("ID") == v.S("ViPhamID") && l.S("Imei") == DeviceId);
             }
             Screen = Phone.Do("notify key=VPTT ID=" + v.S("ViPhamID"));
             Assert.StartsWith("=== ← Chi Tiết Phản Ánh", Screen);
@@ -166,6 +165,7 @@ namespace VelvoMex.Tests
             Add(5, tag + "-moi", 0, 4); Add(3, tag + "-cu", -120, 4);
             Tap("Phản ánh\nhiện trường");
             Assert.DoesNotContain("Tra cứu phản ánh", Screen);
+            // At district 774 the app hides its "Tra cứu" entry, so the test runs the command that entry is bound to.
             Screen = Phone.Run(() => ((ViewModels.VPTT.ViPhamHomeViewModel)((NavigationPage)((FlyoutPage)Application.Current.MainPage).Detail).CurrentPage.BindingContext).GoChucNangCommand.Execute("/TraCuuViPham"));
             Tap("An ninh trật tự");
             Assert.Contains(tag + "-moi", Screen);

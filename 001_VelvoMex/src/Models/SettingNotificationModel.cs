@@ -1,7 +1,9 @@
 using System.Linq;
 using VelvoMex.Commons.Settings;
+using VelvoMex.Dependencys;
 using VelvoMex.Services.ApiConnect;
 using Newtonsoft.Json;
+using Xamarin.Forms;
 
 namespace VelvoMex.Models
 {
@@ -17,7 +19,11 @@ namespace VelvoMex.Models
                 return;
             var lst = await connectAPI.Notification_LoaiThongBao_GetList();
             if (lst?.Count > 0)
+            {
                 appSettings.NotifySettingJson = JsonConvert.SerializeObject(lst.Select(x => new SettingNotificationModel { KeyTopic = x.MaLoai, NameTopic = x.TenLoai, IsNotify = true }).ToList());
+                // Every topic starts switched on, so each is subscribed as the settings page would.
+                foreach (var x in lst) await DependencyService.Get<IFireBaseSubscribe>().Subscribe(x.MaLoai);
+            }
         }
     }
 }

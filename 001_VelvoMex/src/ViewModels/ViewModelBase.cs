@@ -22,11 +22,10 @@ namespace VelvoMex.ViewModels
         }
 
         /// <summary>
-        /// Bound from some pages (button IsEnabled). Commands use it as a re-entrancy guard and must
+        /// Raises no change notification. Commands use it only as a re-entrancy guard and must
         /// reset it themselves.
         /// </summary>
-        private bool _isBusy;
-        public bool IsBusy { get => _isBusy; set => SetProperty(ref _isBusy, value); }
+        protected bool IsBusy { get; set; }
         protected bool IsPhanTrang { get; set; }
 
         private bool _isLoading;

@@ -65,7 +65,7 @@ namespace VelvoMex.Droid.Services
 
             cameraPreview = view.FindViewById<SurfaceView>(Resource.Id.surfaceView);
 
-            barcodeDetector = new BarcodeDetector.Builder(Xamarin.Forms.Forms.Context).SetBarcodeFormats(BarcodeFormat.All).Build();
+            barcodeDetector = new BarcodeDetector.Builder(Xamarin.Forms.Forms.Context).SetBarcodeFormats(BarcodeFormat.AllFormats).Build();
 
             // Size and frame rate are only requests; the camera picks the nearest preview size it
             // supports.

@@ -1,20 +1,26 @@
+using System.Net;
 using Xamarin.Forms;
 
 namespace VelvoMex.Services.MediaView
 {
-    // Modal page for a video: shows its address and a close button (no player here).
+    // Modal full-screen player for a video: the address plays in a web view's HTML5 video element, with a close button.
     public class FullscreenVideo : ContentPage
     {
         public FullscreenVideo(string videoUrl)
         {
+            BackgroundColor = Color.Black;
             var close = new Button { Text = "Đóng" };
             close.Clicked += async (s, e) => await Navigation.PopModalAsync(false);
-            Content = new StackLayout
+            var player = new WebView
             {
-                Padding = 20,
-                VerticalOptions = LayoutOptions.Center,
-                Children = { new Label { Text = videoUrl, HorizontalTextAlignment = TextAlignment.Center }, close }
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                Source = new HtmlWebViewSource
+                {
+                    Html = "<html><body style=\"margin:0;background:#000\"><video src=\"" + WebUtility.HtmlEncode(videoUrl)
+                        + "\" controls autoplay playsinline style=\"width:100%;height:100%\"></video></body></html>"
+                }
             };
+            Content = new StackLayout { Children = { player, close } };
         }
     }
 }
