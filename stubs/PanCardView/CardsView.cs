@@ -9,12 +9,8 @@ using Xamarin.Forms;
 
 namespace PanCardView.EventArgs
 {
-    public class ItemAppearedEventArgs : System.EventArgs
-    {
-        public ItemAppearedEventArgs(int index, object item) { Index = index; Item = item; }
-        public int Index { get; }
-        public object Item { get; }
-    }
+    // The app only names this namespace (a using in DVDV_DangKyThanhCong); a namespace needs a type to exist.
+    public class ItemAppearedEventArgs : System.EventArgs { }
 }
 
 namespace PanCardView
