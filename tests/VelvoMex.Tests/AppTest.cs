@@ -34,10 +34,16 @@ namespace VelvoMex.Tests
             var dir = Path.Combine(Path.GetTempPath(), "velvomex-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("VELVOMEX_SETTINGS_FILE", Path.Combine(dir, "settings.json"));
+            AtStart = StartApp();
+        }
+
+        // Starts the app on the phone, as the host does (again: a restart on the same device); returns what the phone printed.
+        protected string StartApp()
+        {
             DeviceServices.Start();
             App.IsDonViDoVe = false; // static: unset at each start of the app
             Phone.Loop.Crashes.Clear();
-            AtStart = Printed(() => Screen = Phone.Run(() => new App(new DeviceServices()).SendStart()));
+            return Printed(() => Screen = Phone.Run(() => new App(new DeviceServices()).SendStart()));
         }
 
         // What the phone prints (toasts, pushes, opened links and documents) while the action runs.

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Text.Json.Nodes;
 using Handset;
 using Xunit;
@@ -56,8 +55,7 @@ namespace VelvoMex.Tests
             Assert.Contains("[push] subscribed to topic_tintuc", said);
             Assert.DoesNotContain("topic_thongbaochung", said);
 
-            DeviceServices.Start();
-            Assert.DoesNotContain("[push]", Printed(() => Screen = Phone.Run(() => new App(new DeviceServices()).SendStart())));
+            Assert.DoesNotContain("[push]", StartApp());
             Phone.Tap(1);
             Tap("Cài đặt");
             Assert.Contains("Thông báo chung · [3] switch: off", Screen);

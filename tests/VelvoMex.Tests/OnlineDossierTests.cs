@@ -235,10 +235,10 @@ namespace VelvoMex.Tests
         }
 
         [Theory]
-        [InlineData("Cấp giấy phép sửa chữa", "Nhập số tờ", "5a", "5")]
-        [InlineData("Đăng ký khai sinh", "Nhập số điện thoại của mẹ", "09123", "0912345678")]
-        [InlineData("Đăng ký khai sinh", "Nhập thư điện tử", "me.example.com", "me@example.com")]
-        public void EachFieldTypeChecksItsValue(string thuTuc, string field, string bad, string good)
+        [InlineData("Cấp giấy phép sửa chữa", "Nhập số tờ", "5a")]
+        [InlineData("Đăng ký khai sinh", "Nhập số điện thoại của mẹ", "09123")]
+        [InlineData("Đăng ký khai sinh", "Nhập thư điện tử", "me.example.com")]
+        public void EachFieldTypeChecksItsValue(string thuTuc, string field, string bad)
         {
             OpenTabs();
             TapLast(thuTuc);

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using Handset;
-using VelvoMex.Commons.Settings;
 using Xunit;
 
 namespace VelvoMex.Tests

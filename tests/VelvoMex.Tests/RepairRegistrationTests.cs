@@ -5,7 +5,6 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Handset;
 using VelvoMex.Server;
-using Xamarin.Forms;
 using Xunit;
 
 namespace VelvoMex.Tests
