@@ -15,12 +15,12 @@ namespace VelvoMex.CustomLayout
         #region  Virtual Property
 
         /// <summary>
-        /// TwoWay by default, with no change callback registered.
+        /// TwoWay by default, with a change callback that updates the indicator.
         /// </summary>
         public static readonly BindableProperty IsRunningActivityProperty = BindableProperty.Create<ActivityView, bool>(w => w.IsRunningActivity, false,
             BindingMode.TwoWay,
             null,
-            null,
+            (bindable, oldValue, newValue) => ((ActivityView)bindable).activity.IsRunning = newValue,
             null,
             null);
 
@@ -29,8 +29,8 @@ namespace VelvoMex.CustomLayout
             get { return (bool)GetValue(IsRunningActivityProperty); }
             set
             {
-                // Bindings call SetValue directly and skip this setter, so only code that assigns
-                // the property updates the indicator. The indicator starts running as set in the
+                // Bindings call SetValue directly and skip this setter; the change callback
+                // updates the indicator for them. The indicator starts running as set in the
                 // XAML.
                 SetValue(IsRunningActivityProperty, value);
                 activity.IsRunning = value;
