@@ -104,12 +104,14 @@ namespace VelvoMex.CustomLayout
                         view.lblnoidung.IsVisible = !string.IsNullOrEmpty(viewModel.NoiDungPhanAnh);
                         view.spanNoiDung.Text = viewModel.NoiDungPhanAnh;
                         // The handling section stays visible when any one of these holds: a
-                        // transfer person with status 7, a record number, handling content, a
-                        // report date after handling, a decision number or a feedback person. Only
+                        // transfer person with status 7, decision-transfer content with status 9,
+                        // a record number, handling content, a report date after handling, a
+                        // decision number or a feedback person. Only
                         // when all are empty is the whole "noiDungXuLy" frame hidden, so a new
                         // condition added below must also be added here or its row can never
                         // appear.
                         if (!((string.IsNullOrEmpty(viewModel.NguoiChuyen) || viewModel.TinhTrangID != 7)
+                            && (string.IsNullOrEmpty(viewModel.NoiDungChuyenQuyetDinh) || viewModel.TinhTrangID != 9)
                             && string.IsNullOrEmpty(viewModel.SoBB)
                             && string.IsNullOrEmpty(viewModel.NoiDungXuLy)
                             && (viewModel.NgayBaoCaoSauXL == null || viewModel.NgayBaoCaoSauXL == DateTime.MinValue)
