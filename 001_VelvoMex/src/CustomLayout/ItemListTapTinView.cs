@@ -23,21 +23,21 @@ namespace VelvoMex.CustomLayout
             var control = bindable as ItemListTapTinView;
             if (control == null || newValue == null)
                 return;
+            if (control.itemHandlersAttached)
+                return;
+            control.itemHandlersAttached = true;
             // On Android the download tap goes through a gesture recognizer on the progress
             // control, and elsewhere through the control's own eventHandler. Both paths pass the
             // same item to TappedDownloadFile.
             if (Device.RuntimePlatform == "Android")
             {
-                // Each non-null assignment of TapTinItem adds another recognizer and another
-                // Clicked handler, and none are removed. Rebinding a reused row therefore runs the
-                // commands once per item it has held.
+                // The recognizer and the Clicked handler are added only on the first non-null
+                // assignment of TapTinItem, so a reused row runs each command once per tap.
                 var tap = new TapGestureRecognizer();
                 tap.Tapped += (s, e) =>
                 {
-                    // The lambda captures newValue, so the command gets the item that was bound
-                    // when this handler was attached, not whatever TapTinItem holds when the tap
-                    // happens.
-                    control.TappedDownloadFile?.Execute(newValue);
+                    // The command gets whatever TapTinItem holds when the tap happens.
+                    control.TappedDownloadFile?.Execute(control.TapTinItem);
                 };
                 control.ProccessBarDownload.GestureRecognizers.Add(tap);
             }
@@ -45,14 +45,14 @@ namespace VelvoMex.CustomLayout
             {
                 control.ProccessBarDownload.eventHandler += (s, e) =>
                 {
-                    control.TappedDownloadFile?.Execute(newValue);
+                    control.TappedDownloadFile?.Execute(control.TapTinItem);
                 };
             }
             // The open button sends the whole item to TappedXemFile, whereas the URL path sends
             // only the URL string.
             control.buttonMoFile.Clicked += (sender, e) =>
             {
-                control.TappedXemFile?.Execute(newValue);
+                control.TappedXemFile?.Execute(control.TapTinItem);
             };
         }
 
@@ -67,6 +67,8 @@ namespace VelvoMex.CustomLayout
         public Grid GridView;
         public Button buttonMoFile;
         public CircleProgressBarControl ProccessBarDownload;
+        private bool itemHandlersAttached;
+        private bool urlHandlersAttached;
 
         public string TenTapTin
         {
@@ -139,20 +141,22 @@ namespace VelvoMex.CustomLayout
             control.IconAttach.IsVisible = true;
             // Open-on-tap for the whole row is wired only when TapTinItem is still null at this
             // point. Binding order matters: if TapTinItem is applied first, only the item-based
-            // handlers exist. If it is applied later, both kinds of handlers are attached, and one
-            // tap on the open button runs TappedXemFile twice, once with the URL and once with the
-            // item.
-            if (control.TapTinItem == null)
+            // handlers exist. If it is applied later, the URL handlers defer to the item handlers
+            // and do nothing while TapTinItem is set.
+            if (control.TapTinItem == null && !control.urlHandlersAttached)
             {
+                control.urlHandlersAttached = true;
                 var tap = new TapGestureRecognizer();
                 tap.Tapped += (s, e) =>
                 {
-                    control.TappedXemFile?.Execute(newValue);
+                    if (control.TapTinItem == null)
+                        control.TappedXemFile?.Execute(control.UrlTapTin);
                 };
                 control.GridView.GestureRecognizers.Add(tap);
                 control.buttonMoFile.Clicked += (sender, e) =>
                 {
-                    control.TappedXemFile?.Execute(newValue);
+                    if (control.TapTinItem == null)
+                        control.TappedXemFile?.Execute(control.UrlTapTin);
                 };
             }
         }
