@@ -1,6 +1,6 @@
 // Part of the stand-in of the app's backend server: home modules, slides, OTP login, push tokens, catalogues, feedback, notifications, queue numbers.
 // GetDMPhuong answers "", "0" and "785" with the wards of QuanMacDinh (the app's ConnectAPI.QuanID): the three violation-report (VPTT) view models send AppSettings.DonViID,
-// which the app never sets (so "0"), and ConnectAPI.GetDM_Phuong ignores the district it is given and sends a fixed "785"; "" is a bare GetDMPhuong/.
+// which the app never sets (so "0"), and ConnectAPI.GetDM_Phuong sends "785" when it is given no district; "" is a bare GetDMPhuong/.
 using System.Text.Json.Nodes;
 
 namespace VelvoMex.Server;

@@ -1287,7 +1287,7 @@ namespace VelvoMex.Services.ApiConnect
 
         public async Task<List<ListPhuong_DVC>> GetDM_Phuong(string maQuan)
         {
-            string url = Url_Api + "GetDMPhuong/" + "785";
+            string url = Url_Api + "GetDMPhuong/" + (maQuan ?? "785");
             return await _httpMethod.GetMethod<List<ListPhuong_DVC>>(url);
         }
         public async Task<List<ListDuong_DVC>> GetDM_Duong(string maphuong)

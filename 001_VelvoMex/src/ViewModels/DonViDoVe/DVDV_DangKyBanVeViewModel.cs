@@ -511,7 +511,7 @@ namespace VelvoMex.ViewModels.DonViDoVe
             try
             {
                 List<DVC_FieldCombobox> _fieldCombobox = new List<DVC_FieldCombobox>();
-                // A null argument asks for the ward list with no filter. A null reply binds an
+                // A null argument asks for the default district's wards. A null reply binds an
                 // empty list rather than leaving the old one.
                 var data = await _connectAPI.GetDM_Phuong(null);
                 if (data != null)

@@ -173,7 +173,7 @@ namespace VelvoMex.ViewModels.DonViDoVe
             try
             {
                 List<DVC_FieldCombobox> _fieldCombobox = new List<DVC_FieldCombobox>();
-                // Null filter asks for every ward.
+                // Null filter asks for the default district's wards.
                 var result = await _connectAPI.GetDM_Phuong(null);
                 if (result != null)
                 {
