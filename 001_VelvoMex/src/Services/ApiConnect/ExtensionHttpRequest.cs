@@ -23,7 +23,12 @@ namespace VelvoMex.Services.ApiConnect
         {
             var clone = new HttpRequestMessage(req.Method, req.RequestUri);
 
-            clone.Content = req.Content;
+            if (req.Content != null)
+            {
+                clone.Content = new ByteArrayContent(req.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult());
+                foreach (var contentHeader in req.Content.Headers)
+                    clone.Content.Headers.TryAddWithoutValidation(contentHeader.Key, contentHeader.Value);
+            }
             clone.Version = req.Version;
 
             foreach (var prop in req.Properties)
