@@ -114,7 +114,7 @@ public static class ServerApp
         return Results.File(p, new FileExtensionContentTypeProvider().TryGetContentType(p, out var t) ? t : "application/octet-stream");
     }
 
-    // OAuth-like client_credentials token; always 200 (a 401 here would make the app loop).
+    // OAuth-like client_credentials token; always 200.
     static object GetToken(Ctx c)
     {
         var key = Environment.GetEnvironmentVariable("VELVOMEX_CLIENT_KEY") ?? "YOUR_CLIENT_KEY";

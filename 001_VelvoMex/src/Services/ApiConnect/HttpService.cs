@@ -321,7 +321,15 @@ namespace VelvoMex.Services.ApiConnect
                 data.Add("client_id", clientId);
                 data.Add("client_secret", signInSecrectKey);
                 string url = ServerAddress.Of("http://demo.example:9998/App/ServiceAPI/getToken");
-                var response = await PostAsync(url, data);
+                HttpRequestMessage message = DefaultRequest(HttpMethod.Post, url);
+                message.Content = new CustomFormUrlEncodedContent(data);
+                message.Headers.Add(HttpRequestHeader.Authorization.ToString(), $"Bearer {ConnectAPI.AccessToken}");
+                var httpResponse = await _httpClient.SendAsync(message);
+                var response = new HttpResponse()
+                {
+                    Code = httpResponse.StatusCode,
+                    Content = httpResponse.StatusCode == HttpStatusCode.OK ? await httpResponse.Content.ReadAsStringAsync() : string.Empty
+                };
                 if (!string.IsNullOrEmpty(response.Content))
                 {
                     TokenAccessModel tokenAccess = JsonConvert.DeserializeObject<TokenAccessModel>(response.Content);
