@@ -87,14 +87,15 @@ namespace VelvoMex.ViewModels.ANTT.TruyNa
                 // The closure keeps its own counter, so a new search cannot move the page number
                 // of the collection it replaced.
                 int _pageIndex = 1;
+                var tuKhoa = TimKiem;
                 DsToiPham = new InfiniteScrollCollection<TruyNaToiPham_Lst_Result>
                 {
                     OnLoadMore = async () =>
                     {
                         IsLoading = true;
-                        // TimKiem is read on every page request, so editing the search box without
-                        // searching changes the later pages.
-                        var temp = await _connectAPI.DanhSachTruyNa(TimKiem, (++_pageIndex).ToString());
+                        // The search text is taken when the search starts, so editing the search box
+                        // without searching does not change the later pages.
+                        var temp = await _connectAPI.DanhSachTruyNa(tuKhoa, (++_pageIndex).ToString());
                         if (temp?.Count > 0)
                             temp = ConvertItemInListData(temp);
                         // Page size is fixed by the server here; the check assumes 10 rows per
@@ -109,11 +110,12 @@ namespace VelvoMex.ViewModels.ANTT.TruyNa
                     }
                 };
 
-                var data = await _connectAPI.DanhSachTruyNa(TimKiem, _pageIndex.ToString());
+                var ds = DsToiPham;
+                var data = await _connectAPI.DanhSachTruyNa(tuKhoa, _pageIndex.ToString());
                 if (data?.Count > 0)
                 {
                     data = ConvertItemInListData(data);
-                    DsToiPham.AddRange(data);
+                    ds.AddRange(data);
                 }else {
                     IsHaveData = false;
                 }
