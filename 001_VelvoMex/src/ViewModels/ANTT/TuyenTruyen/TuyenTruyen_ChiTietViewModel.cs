@@ -112,8 +112,9 @@ namespace VelvoMex.ViewModels.ANTT.TuyenTruyen
             Chitiet = await _connectAPI.ChiTietTinTucZentaVan(id);
             Title = Chitiet?.TieuDe;
             // Runs only after the detail arrives, because the related query needs Chitiet.ID; a
-            // null detail makes this throw.
-            TinTucLienQuan_SuKien();
+            // null detail skips it.
+            if (Chitiet != null)
+                TinTucLienQuan_SuKien();
         }
 
         public ICommand GoTinLienQan => new Command<TinTucCongAn_Lst_Result>(async (obj) =>
