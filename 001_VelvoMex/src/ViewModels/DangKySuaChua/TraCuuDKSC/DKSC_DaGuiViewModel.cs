@@ -275,7 +275,9 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                  if(_search != null)
                 {
                     _search.PhuongXaID = value.PhuongID;
+                    _search.DuongID = default;
                 }    
+                DuongItem = null;
                 PhuongDaChon(value.PhuongID);
             }
         }
@@ -366,7 +368,10 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                         return IsPhanTrang;
                     }
                 };
+                var ds = DSDaGui;
                 var rs = await _connectAPI.ThongTinCongTrinh_GetAllByImei(_search);
+                if (ds != DSDaGui)
+                    return;
                 if (rs != null)
                 {
                     DSDaGui.AddRange(rs);
@@ -429,7 +434,16 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                     IsBusy = true;
                     if (obj != null)
                     {
-                        XemMedia(int.Parse(obj.PicID.ToString()), _dsDaGuiItem.fileDinhKems);
+                        var owner = _dsDaGuiItem;
+                        foreach (var ct in DSDaGui)
+                        {
+                            if (ct.fileDinhKems != null && ct.fileDinhKems.Contains(obj))
+                            {
+                                owner = ct;
+                                break;
+                            }
+                        }
+                        XemMedia(int.Parse(obj.PicID.ToString()), owner.fileDinhKems);
                     }
                     IsBusy = false;
                 });
