@@ -263,7 +263,11 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                     return;
 
                 if (_search != null)
+                {
                     _search.PhuongXaID = value.PhuongID;
+                    _search.DuongID = default;
+                }
+                DuongItem = null;
 
                 // PhuongDaChon loads the streets for this ward and then refreshes the list.
                 PhuongDaChon(value.PhuongID);
@@ -335,8 +339,8 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
 
         /// <summary>
         /// Every call builds a new collection, so the bound list is replaced instead of appended
-        /// to, and a new filter always starts at page 1. Overlapping calls are not cancelled, so
-        /// the last one to finish wins.
+        /// to, and a new filter always starts at page 1. Overlapping calls are not cancelled, but
+        /// only the latest one fills the list.
         /// </summary>
         private async void GetDsDKSC_HenXacMinh()
         {
@@ -368,7 +372,10 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                 };
                 // The first page is fetched after DSDaGui is assigned, so the view already holds
                 // this collection when AddRange fills it.
+                var ds = DSDaGui;
                 var dt = await _connectAPI.ThongTinCongTrinh_GetAllByImei(_search);
+                if (ds != DSDaGui)
+                    return;
                 if (dt != null)
                 {
                     DSDaGui.AddRange(dt);
