@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
@@ -182,7 +183,10 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                 if (value != null)
                 {
                     if (_search != null)
+                    {
                         _search.PhuongXaID = value.PhuongID;
+                        _search.DuongID = default;
+                    }
 
                     // The list is reloaded inside PhuongDaChon after the streets arrive, not here.
                     PhuongDaChon(value.PhuongID);
@@ -281,7 +285,12 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
 
                 // The first page is fetched outside OnLoadMore, so the collection is created empty
                 // and filled here.
+                var current = DSDaGui;
                 var asd = await _connectAPI.ThongTinCongTrinh_GetAllByImei(_search);
+                if (current != DSDaGui)
+                {
+                    return;
+                }
                 if (asd != null)
                 {
                     DSDaGui.AddRange(asd);
@@ -359,9 +368,10 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
 
                 if (obj != null)
                 {
-                    // Attachments are read from the item most recently expanded, not from the item
-                    // the tapped file belongs to.
-                    XemMedia(int.Parse(obj.PicID.ToString()), _dsDaGuiItem.fileDinhKems);
+                    // Attachments are read from the item the tapped file belongs to, falling back to
+                    // the item most recently expanded.
+                    var owner = DSDaGui?.FirstOrDefault(x => x.fileDinhKems != null && x.fileDinhKems.Contains(obj)) ?? _dsDaGuiItem;
+                    XemMedia(int.Parse(obj.PicID.ToString()), owner.fileDinhKems);
                 }
                 IsBusy = false;
             });
