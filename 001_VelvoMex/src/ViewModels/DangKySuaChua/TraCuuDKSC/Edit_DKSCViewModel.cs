@@ -43,8 +43,8 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
         public ObservableCollection<ListPhuong> DmPhuongs { get => _dmPhuongs; set => SetProperty(ref _dmPhuongs, value); }
 
         /// <summary>
-        /// Choosing a ward reloads the street list for it. Setting null stores the null but leaves
-        /// the street list as it was.
+        /// Choosing a ward clears the street and reloads the street list for it. Setting null
+        /// stores the null but leaves the street list as it was.
         /// </summary>
         public ListPhuong PhuongItem
         {
@@ -53,6 +53,7 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
             {
                 SetProperty(ref _phuongItem, value);
                 if (value == null) { return; }
+                DuongItem = null;
                 PhuongDaChon(value.PhuongID);
             }
         }
@@ -87,7 +88,7 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                 IsBusy = true;
                 if (obj != null)
                 {
-                    XemMedia(int.Parse(obj.PicID.ToString()), ThongTinNguoiNop.fileDinhKems);
+                    XemMedia(int.Parse(obj.PicID.ToString()), LstFile.ListTapTin);
                 }
             IsBusy = false;
         });
@@ -367,11 +368,14 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                 var ListPhuongDaChon = PhuongItem;
                 var ListDuongDaChon = DuongItem;
 
-                // Ward and street are overwritten only when the user made a new selection.
+                // Ward and street are overwritten only when the user made a new selection; a new
+                // ward drops the saved street unless a street of that ward is picked.
                 if (ListPhuongDaChon != null)
                 {
                     ThongTinNguoiNop.PhuongXaID = ListPhuongDaChon.PhuongID;
                     ThongTinNguoiNop.TenPhuongXa = ListPhuongDaChon.TenPhuong;
+                    ThongTinNguoiNop.DuongID = null;
+                    ThongTinNguoiNop.TenDuong = null;
                 }
                 if (ListDuongDaChon != null)
                 {
@@ -389,9 +393,13 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                         {
                             // Strips Url_Web, prefixes "/" and ends each entry with "☺"; for
                             // example, files a.jpg and b.jpg give "/a.jpg☺/b.jpg☺".
-                            TapTinDinhKem += $@"/"+item?.UrlIMG.Replace(_connectAPI.Url_Web, "") + "☺";
+                            TapTinDinhKem += $@"/"+item?.UrlIMG.Replace(_connectAPI.Url_Web, "").TrimStart('/') + "☺";
                         }
                         ThongTinNguoiNop.FileHTCT = TapTinDinhKem;
+                    }
+                    else
+                    {
+                        ThongTinNguoiNop.FileHTCT = "";
                     }
                 }
 
@@ -424,6 +432,8 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
             catch (Exception ex)
             {
                 IsBusy = false;
+                _common.HideLoading();
+                _common.Toast("Lưu không thành công");
                 Debugger.Break();
                 return;
             }
