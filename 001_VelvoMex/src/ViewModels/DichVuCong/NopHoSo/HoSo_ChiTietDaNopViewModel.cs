@@ -79,26 +79,35 @@ namespace VelvoMex.ViewModels.DichVuCong.NopHoSo
             IsLoadingInit = true;
             // Set true while loading so the empty state does not flash before the result arrives.
             IsHaveData = true;
-            DVC_HoSoDaNop_Detail_Result result = await _connectAPI.DVC_HoSoDaNop_Detail(hoSoID);
-            if (result != null)
+            DVC_HoSoDaNop_Detail_Result result = null;
+            try
             {
-                result.NgayTaoStr = _common.DateTimeToString(result.NgayTao);
-                if (result.Fields != null)
+                result = await _connectAPI.DVC_HoSoDaNop_Detail(hoSoID);
+                if (result != null)
                 {
-                    foreach (var item in result.Fields)
+                    result.NgayTaoStr = _common.DateTimeToString(result.NgayTao);
+                    if (result.Fields != null)
                     {
-                        // Combobox answers are stored as JSON; each one is replaced by its Value,
-                        // so the page shows the chosen value and not the raw JSON.
-                        if (item.Type == "Combobox" && !string.IsNullOrEmpty(item.GiaTri))
+                        foreach (var item in result.Fields)
                         {
-                            DVC_FieldCombobox_Param dataCbo = Newtonsoft.Json.JsonConvert.DeserializeObject<DVC_FieldCombobox_Param>(item.GiaTri);
-                            // Deserializing gives null for a JSON "null", which leaves GiaTri
-                            // null.
-                            item.GiaTri = dataCbo?.Value;
+                            // Combobox answers are stored as JSON; each one is replaced by its Value,
+                            // so the page shows the chosen value and not the raw JSON.
+                            if (item.Type == "Combobox" && !string.IsNullOrEmpty(item.GiaTri))
+                            {
+                                DVC_FieldCombobox_Param dataCbo = Newtonsoft.Json.JsonConvert.DeserializeObject<DVC_FieldCombobox_Param>(item.GiaTri);
+                                // Deserializing gives null for a JSON "null", which leaves GiaTri
+                                // null.
+                                item.GiaTri = dataCbo?.Value;
+                            }
                         }
                     }
+                    HoSoDaNop = result;
                 }
-                HoSoDaNop = result;
+            }
+            catch (Exception ex)
+            {
+                Crashes.TrackError(ex);
+                result = null;
             }
             IsHaveData = result != null ? true : false;
             IsLoadingInit = false;
