@@ -210,7 +210,7 @@ namespace VelvoMex.ViewModels.DichVuCong.NopHoSo
                 // Captured by OnLoadMore, so each new collection restarts at page 1 and every
                 // load-more call increments it first (2, 3, ...).
                 int _pageIndex = 1;
-                DanhSachHoSo = new InfiniteScrollCollection<DVC_HoSoDaNop_LstByUser_Result>
+                var danhSach = DanhSachHoSo = new InfiniteScrollCollection<DVC_HoSoDaNop_LstByUser_Result>
                 {
                     OnLoadMore = async () =>
                     {
@@ -233,6 +233,10 @@ namespace VelvoMex.ViewModels.DichVuCong.NopHoSo
                 };
 
                 List<DVC_HoSoDaNop_LstByUser_Result> dataAll = await _connectAPI.DVC_DangKyHoSo_ListByUser(_keyWork, _maLinhVuc, _userName, _pageIndex);
+                if (danhSach != DanhSachHoSo)
+                {
+                    return;
+                }
                 if (dataAll?.Count > 0)
                 {
                     dataAll = ConvertItemInListData(dataAll);
