@@ -24,6 +24,7 @@ namespace VelvoMex.ViewModels.DichVuCong.NopHoSo
         /// driven only by IsActive and search.
         /// </summary>
         private bool IsLoadData = true;
+        private int _loadVersion;
         public HoSo_DanhSachTuVanViewModel(INavigationService navigationService, ICommon common, IAppSettings appSettings)
         : base(navigationService, common, appSettings)
         {
@@ -205,6 +206,7 @@ namespace VelvoMex.ViewModels.DichVuCong.NopHoSo
         /// </summary>
         private async void InitData()
         {
+            int version = ++_loadVersion;
             try
             {
                 IsLoadingInit = true;
@@ -234,6 +236,10 @@ namespace VelvoMex.ViewModels.DichVuCong.NopHoSo
                 };
 
                 var listData = await _connectAPI.DVC_ChuDauTu_DVTK_DaChon(_keyWork, _userName, _pageIndex);
+                if (version != _loadVersion)
+                {
+                    return;
+                }
                 if (listData?.Count > 0)
                 {
                     listData = ConvertItemInListData(listData);
