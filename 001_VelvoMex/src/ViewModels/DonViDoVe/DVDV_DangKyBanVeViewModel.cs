@@ -472,6 +472,9 @@ namespace VelvoMex.ViewModels.DonViDoVe
                 // Streets are reloaded for every ward change, and also when the selection is
                 // cleared, in which case a null key is passed.
                 GetDataCombobox_Duong(value?.Key);
+                SelectCombobox_Duong = null;
+                DKThietKeBanVe_Param.DuongID = 0;
+                DKThietKeBanVe_Param.TenDuong = null;
                 if (value != null)
                 {
                     // The key string must parse as a whole number, or Convert.ToInt64 throws.
