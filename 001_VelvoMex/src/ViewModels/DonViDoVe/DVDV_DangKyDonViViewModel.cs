@@ -141,6 +141,9 @@ namespace VelvoMex.ViewModels.DonViDoVe
                 // Every ward change reloads the street list; a null ward passes a null key to the
                 // street lookup.
                 GetDataCombobox_Duong(value?.Key);
+                SelectCombobox_Duong = null;
+                DonViDoVe_Ins_Param.DuongID = 0;
+                DonViDoVe_Ins_Param.TenDuong = null;
                 // Clearing the ward leaves the old PhuongID and TenPhuong in the insert
                 // parameters.
                 if (value != null)
