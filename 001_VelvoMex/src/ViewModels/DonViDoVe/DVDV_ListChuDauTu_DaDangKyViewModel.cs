@@ -118,10 +118,9 @@ namespace VelvoMex.ViewModels.DonViDoVe
                     IsBusy = false;
                     return;
                 }
-                // XacNhanToService is async void, so IsBusy is cleared as soon as the request
-                // starts and a second tap can send a second confirmation.
+                // XacNhanToService is async void, so it clears IsBusy itself once the request
+                // has finished.
                 XacNhanToService(item);
-                IsBusy = false;
             });
         }
 
@@ -154,6 +153,10 @@ namespace VelvoMex.ViewModels.DonViDoVe
             {
                 Crashes.TrackError(ex);
                 ErrorThongBao();
+            }
+            finally
+            {
+                IsBusy = false;
             }
         }
 
@@ -192,7 +195,12 @@ namespace VelvoMex.ViewModels.DonViDoVe
                         return IsPhanTrang;
                     }
                 };
+                var currentList = ChuDauTuList;
                 List<DVC_ChuDauTu_DVTK_DaChon_DaTuVan_Result> lstData = await _connectAPI.DVC_ChuDauTu_DVTK_DaChon_DaTuVan(keySearch, _userName, _pageIndex);
+                if (!ReferenceEquals(currentList, ChuDauTuList))
+                {
+                    return;
+                }
                 if (lstData?.Count > 0)
                 {
                     lstData = ConvertItemInListData(lstData);
