@@ -140,7 +140,9 @@ namespace VelvoMex.ViewModels.DonViDoVe
                         return IsPhanTrang;
                     }
                 };
+                InfiniteScrollCollection<DonViDoVe_Lst> currentList = DonViDoVeList;
                 List<DonViDoVe_Lst> _lstData = await _connectAPI.DVC_DonViDoVe_LstChuaChon_ByChuDauTu(keySearch, _userName, pageIndex);
+                if (!ReferenceEquals(currentList, DonViDoVeList)) return;
                 if (_lstData?.Count > 0) DonViDoVeList.AddRange(_lstData);
                 else IsHaveData = false;
                 IsPhanTrang = _lstData?.Count >= 10 ? true : false;
