@@ -78,8 +78,8 @@ namespace VelvoMex.ViewModels.ExtendPage
                                     {
                                         ID = i + 1,
                                         ImageURL = objcam[i].Trim('\''),
-                                        LoaiFile = GetLoaiFile(objcam[i]),
-                                        VideoThumb = GetVideoThumb(objcam[i]),
+                                        LoaiFile = GetLoaiFile(objcam[i].Trim('\'')),
+                                        VideoThumb = GetVideoThumb(objcam[i].Trim('\'')),
                                         XemFile = XemFileCommand
                                     };
                                     // The bound collection is only changed on the main thread.
