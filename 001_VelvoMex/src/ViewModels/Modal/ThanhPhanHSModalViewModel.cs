@@ -45,10 +45,10 @@ namespace VelvoMex.ViewModels.Modal
             get { return _selectedDMFile; }
             set
             {
-                // Null is ignored, so the reset below does not open anything or clear the field.
+                // Null clears the selection without opening anything.
+                SetProperty(ref _selectedDMFile, value);
                 if (value != null)
                 {
-                    _selectedDMFile = value;
                     if (IsBusy) return;
                     IsBusy = true;
                     OnSelectItem(_selectedDMFile);
