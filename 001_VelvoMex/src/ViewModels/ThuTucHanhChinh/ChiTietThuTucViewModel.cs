@@ -72,7 +72,7 @@ namespace VelvoMex.ViewModels.ThuTucHanhChinh
                 {
                     // FileDownload exists only after DownloadFile has started a download for this
                     // item. It is reset to null on error or cancel.
-                    if (item.FileDownload == null)
+                    if (item.FileDownload == null || item.IsLoading || !item.IsLoadComplete)
                     {
                         _common.Toast("Đường dẫn file Không tồn tại!", 2000, 2);
                         return;
@@ -150,11 +150,11 @@ namespace VelvoMex.ViewModels.ThuTucHanhChinh
                         // the list must not be reordered while a download runs.
                         var index = files.IndexOf(item);
 
-                        // A new download object replaces the old one before the loading check, so
-                        // the abort branch receives this new object.
-                        item.FileDownload = CrossFileManager.Current.CreateFileDownload(path);
+                        // A new download object replaces the old one only when a download starts,
+                        // so the abort branch receives the running object.
                         if (!files[index].IsLoading)
                         {
+                            item.FileDownload = CrossFileManager.Current.CreateFileDownload(path);
                             item.FileDownload.FileDownloadCallback += (eve, obj) =>
                             {
                                 var status = obj as FileResultStatus;
