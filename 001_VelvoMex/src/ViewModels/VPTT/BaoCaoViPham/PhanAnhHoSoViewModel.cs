@@ -200,15 +200,15 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                             item.IsUpload = true;
 
                             // Only the slot whose PicID matches is uploaded; if the upload returns
-                            // empty, IsUpload stays true and the slot stays locked.
+                            // empty, the slot is unlocked and stays empty.
                             var url = await _connectAPI.UploadFile(camRes.Path);
                             if (!string.IsNullOrEmpty(url))
                             {
                                 //Set lại ảnh
                                 item.IMGShow = _connectAPI.Url_Web + url.Substring(1, url.Length - 1);
                                 item.UrlIMG  = url.Substring(1, url.Length - 1);
-                                item.IsUpload = false;
                             }
+                            item.IsUpload = false;
 
                         }
                     }                  
@@ -245,8 +245,8 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                                 //Set lại ảnh
                                 item.IMGShow = _connectAPI.Url_Web + url.Substring(1, url.Length - 1);
                                 item.UrlIMG  = url.Substring(1, url.Length - 1);
-                                item.IsUpload = false;
                             }
+                            item.IsUpload = false;
                         }
                     }  
                 }
@@ -293,9 +293,9 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                                     // "\"v.mp4\"" becomes "v.mp4", unlike photo paths which drop
                                     // only the first.
                                     item.UrlIMG  = url.Substring(1, url.Length - 2);
-                                    item.IsUpload = false;
                                 }   
                             }
+                            item.IsUpload = false;
                         }
                     }    
                 }
