@@ -211,8 +211,8 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                     {
                         if (item.PicID == picid)
                         {
-                            // IsUpload stays true if the upload returns null or empty, which keeps
-                            // the slot locked against taps.
+                            // IsUpload keeps the slot locked against taps until the upload returns;
+                            // a null or empty result leaves the slot empty.
                             item.IsUpload = true;
 
                             var fileUploaded = await _connectAPI.UploadFile(CamRes.Path);
@@ -222,8 +222,8 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                                 // for "/a.jpg" UrlIMG becomes "a.jpg".
                                 item.IMGShow = _connectAPI.Url_Web + fileUploaded.Substring(1, fileUploaded.Length - 1);
                                 item.UrlIMG = fileUploaded.Substring(1, fileUploaded.Length - 1);
-                                item.IsUpload = false;
                             }
+                            item.IsUpload = false;
                         }
                     }
                 }
@@ -255,8 +255,8 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                             {
                                 item.IMGShow = _connectAPI.Url_Web + fileUploaded.Substring(1, fileUploaded.Length - 1);
                                 item.UrlIMG = fileUploaded.Substring(1, fileUploaded.Length - 1);
-                                item.IsUpload = false;
                             }
+                            item.IsUpload = false;
                         }
                     }
                 }
@@ -300,9 +300,9 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                                     // Unlike the photo path, both the first and the last character
                                     // are dropped here; for "\"v.mp4\"" the result is "v.mp4".
                                     item.UrlIMG = fileUploaded.Substring(1, fileUploaded.Length - 2);
-                                    item.IsUpload = false;
                                 }
                             }
+                            item.IsUpload = false;
                         }
                     }
                 }
@@ -527,6 +527,13 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
         private void ChonPhuong(int? duongid = null)
         {
             if (PhuongItem == null) return;
+
+            if (Baocao.PhuongID != PhuongItem.PhuongID)
+            {
+                DuongItem = null;
+                Baocao.DuongID = default;
+                Baocao.TenDuong = null;
+            }
 
             Baocao.PhuongID = PhuongItem.PhuongID;
             Baocao.TenPhuong = PhuongItem.TenPhuong;
