@@ -412,8 +412,9 @@ namespace VelvoMex.ViewModels.VPTT.TraCuu
             {
                 if (PhuongItem != null)
                 {
-                    // The streets of the chosen ward are loaded, and the list is reloaded with the
-                    // ward filter.
+                    // The previous ward's street is cleared, the streets of the chosen ward are
+                    // loaded, and the list is reloaded with the ward filter.
+                    DuongItem = null;
                     PhuongDaChon(PhuongItem.PhuongID);
                     GetDsTraCuuViPham();
                 }
@@ -519,7 +520,12 @@ namespace VelvoMex.ViewModels.VPTT.TraCuu
 
                 // This is the first page, loaded with the same filters and the same URL and flag
                 // handling as OnLoadMore.
+                var dsHienTai = DSDaGui;
                 var data2 = await _connectAPI.DanhSachDaGui(_loaipa, _loaivp, imei, maphuong, maduong, TinhTrang, _pageIndex.ToString());
+                if (dsHienTai != DSDaGui)
+                {
+                    return;
+                }
                 if (data2.Count > 0)
                 {
                     foreach (var item in data2)
