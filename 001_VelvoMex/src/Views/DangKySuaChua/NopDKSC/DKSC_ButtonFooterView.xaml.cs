@@ -41,12 +41,13 @@ namespace VelvoMex.Views.DangKySuaChua.NopDKSC
                 }
             }
         }
+        private static readonly BindableProperty IsLuuLaiProperty = BindableProperty.Create<DKSC_ButtonFooterView, Boolean>(w => w.IsLuuLai, false, BindingMode.TwoWay);
         public bool IsLuuLai
         {
-            get { return (bool)GetValue(IsQuayLaiProperty); }
+            get { return (bool)GetValue(IsLuuLaiProperty); }
             set
             {
-                SetValue(IsQuayLaiProperty, value);
+                SetValue(IsLuuLaiProperty, value);
                 btnLuu.IsVisible = value;
 
             }
