@@ -28,7 +28,9 @@ namespace VelvoMex.Views.DangKySuaChua.TraCuuDKSC
             // The view model is read when the page appears, and is null if the binding context is
             // another type.
             vm = this.BindingContext as DKSC_HenXacMinhViewModel;
+            tungayHXM.DateSelected -= Tungay_DateSelected;
             tungayHXM.DateSelected += Tungay_DateSelected;
+            denngayHXM.DateSelected -= Denngay_DateSelected;
             denngayHXM.DateSelected += Denngay_DateSelected;
         }
 
