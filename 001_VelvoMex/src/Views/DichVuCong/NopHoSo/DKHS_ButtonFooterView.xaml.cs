@@ -8,6 +8,7 @@ namespace VelvoMex.Views.DichVuCong.NopHoSo
     {
         static readonly BindableProperty IsQuayLaiProperty = BindableProperty.Create<DKHS_ButtonFooterView, bool>(w => w.IsQuayLai, false, BindingMode.TwoWay);
         static readonly BindableProperty IsKeTiepProperty = BindableProperty.Create<DKHS_ButtonFooterView, bool>(w => w.IsKeTiep, false, BindingMode.TwoWay);
+        static readonly BindableProperty IsLuuLaiProperty = BindableProperty.Create<DKHS_ButtonFooterView, bool>(w => w.IsLuuLai, false, BindingMode.TwoWay);
         public static BindableProperty IsBanVeProperty = BindableProperty.Create(
             "IsBanVe",
             typeof(bool),
@@ -48,10 +49,10 @@ namespace VelvoMex.Views.DichVuCong.NopHoSo
         }
         public bool IsLuuLai
         {
-            get => (bool)GetValue(IsQuayLaiProperty);
+            get => (bool)GetValue(IsLuuLaiProperty);
             set
             {
-                SetValue(IsQuayLaiProperty, value);
+                SetValue(IsLuuLaiProperty, value);
                 // btnLuu shares grid column 1 with the continue buttons.
                 btnLuu.IsVisible = value;
             }
