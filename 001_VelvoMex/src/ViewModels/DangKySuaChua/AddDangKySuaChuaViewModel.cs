@@ -116,11 +116,14 @@ namespace VelvoMex.ViewModels.DangKySuaChua
             set
             {
                 SetProperty(ref _phuongItem, value);
-                // Ward and street names are copied alongside their IDs; picking a ward reloads the
-                // street list for it.
+                // Ward and street names are copied alongside their IDs; picking a ward clears the
+                // street and reloads the street list for it.
                 if (value == null) return;
                 ThongTinNguoiNop.PhuongXaID = value.PhuongID;
                 ThongTinNguoiNop.TenPhuongXa = value?.TenPhuong;
+                DuongItem = null;
+                ThongTinNguoiNop.DuongID = null;
+                ThongTinNguoiNop.TenDuong = null;
                 this.PhuongDaChon(value.PhuongID);
             }
         }
