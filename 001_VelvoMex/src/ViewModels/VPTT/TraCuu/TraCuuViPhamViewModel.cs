@@ -172,8 +172,13 @@ namespace VelvoMex.ViewModels.VPTT.TraCuu
                 };
                 // TuNgay and DenNgay are read with .Value, so both must be non-null here; the
                 // constructor and XoaNgay always reset them to a date rather than clearing them.
+                var dsHienTai = DSDaGui;
                 var itemsr = await _connectAPI.DanhSachTraCuu(_loaipa, TuNgay.Value.ToString("yyyy-MM-dd"),
                     DenNgay.Value.ToString("yyyy-MM-dd"),  _loaivp, TinhTrang, maphuong, maduong, _pageIndex.ToString());
+                if (dsHienTai != DSDaGui)
+                {
+                    return;
+                }
                 if (itemsr != null)
                 {
                     foreach (var item in itemsr)
@@ -388,9 +393,10 @@ namespace VelvoMex.ViewModels.VPTT.TraCuu
             set
             {
                 SetProperty(ref _phuongItem, value);
-                // Clearing the ward does not trigger a search; choosing a ward loads its streets
-                // and then searches by that ward.
+                // Clearing the ward does not trigger a search; choosing a ward clears the street,
+                // loads its streets and then searches by that ward.
                 if (value == null) return;
+                DuongItem = null;
                 PhuongDaChon(value.PhuongID);
             }
         }
@@ -434,8 +440,7 @@ namespace VelvoMex.ViewModels.VPTT.TraCuu
                     await _connectAPI.GetDuong(phuongId.ToString());
                 if (dmduongs != null)
                 {
-                    // The search starts before DmDuongs is replaced. It reads the current
-                    // DuongItem, which may be a street left over from the previous ward.
+                    // The search starts before DmDuongs is replaced.
                     GetDsTraCuuViPham();
                     DmDuongs = dmduongs;
                 }
