@@ -23,7 +23,9 @@ namespace VelvoMex.Views.DangKySuaChua.TraCuuDKSC
             base.OnAppearing();
             // Stays null if BindingContext is another type; the date handlers then do nothing.
             vm = this.BindingContext as DKSC_XacMinhViewModel;
+            tungayXM.DateSelected -= Tungay_DateSelected;
             tungayXM.DateSelected += Tungay_DateSelected;
+            denngayXM.DateSelected -= Denngay_DateSelected;
             denngayXM.DateSelected += Denngay_DateSelected;
         }
         private void Tungay_DateSelected(object sender, DateChangedEventArgs e)
