@@ -99,6 +99,16 @@ namespace VelvoMex.Tests
             Assert.Contains("Chọn thủ tục, hồ sơ cần thực hiện", Screen);
         }
 
+        [Fact]
+        public void TheWardsOfferedAreThoseOfTheDistrictChosen()
+        {
+            OpenTabs();
+            TapLast("Đăng ký đo vẽ hiện trạng nhà");
+            ToFields();
+            Type("Chọn quận", "Quận Lân Cận");
+            Assert.Equal("  1. Phường An Lạc", Phone.Do("list " + Phone.Find("Chọn phường")));
+        }
+
         void Request(string soThua = "81", string diaChi = "9 Nguyễn Trãi, Phường 1") => Store.T("chuDauTuDVTK").Add(new JsonObject { ["ChuDauTu_DVTKID"] = Store.NextId("chuDauTuDVTK", "ChuDauTu_DVTKID"), ["DonViThietKeID"] = 1, ["ChuDauTu"] = phone,
             ["TenChuDat"] = "Lê Thị Hoa", ["SoDT"] = phone, ["SoTo"] = "8", ["SoThua"] = soThua, ["DiaChiChuDat"] = diaChi, ["MaLinhVuc"] = "XD", ["TenLinhVuc"] = "Xây dựng",
             ["MaThuTuc"] = "XD-01", ["TenThuTuc"] = "Cấp giấy phép sửa chữa nhà ở riêng lẻ", ["CreateDate"] = J.Iso(DateTime.Now) });

@@ -93,6 +93,17 @@ namespace VelvoMex.Tests
         }
 
         [Fact]
+        public void AnEditThatRemovesEveryAttachmentStoresNone()
+        {
+            var name = "Bỏ tệp " + tag;
+            Seed((name, 1, 101));
+            TapItem("more_vert"); TapItem("Sửa");
+            TapItem("close");
+            Tap("Lưu");
+            Assert.Null(Stored(name).S("FileHTCT"));
+        }
+
+        [Fact]
         public void APushWithKeyDKSCOpensThatRegistrationOverTheHomePage()
         {
             Screen = Phone.Do("notify key=DKSC ID=2");

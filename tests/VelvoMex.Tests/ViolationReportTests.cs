@@ -66,6 +66,22 @@ namespace VelvoMex.Tests
         }
 
         [Fact]
+        public void AnotherWardChosenAfterTheLocationDropsTheStreetOfTheFirst()
+        {
+            Open("Phản ánh đô thị", "Xả rác nơi công cộng");
+            Phone.Type("Chọn Phường", "Phường 1");
+            Media(File("w.png", Png), "Album");
+            Phone.Type("Số nhà", "12 hẻm " + tag);
+            Phone.Type("Nội dung báo cáo", "Rác");
+            Phone.Type("thông tin liên hệ", "0909123456");
+            Tap("GỬI TIN");
+            Tap("Đóng");
+            var v = Assert.Single(Mine());
+            Assert.Equal(101, v.L("PhuongID"));
+            Assert.Null(v.S("TenDuong"));
+        }
+
+        [Fact]
         public void J02_OverdueDossierComplaintIsStoredAndListedUnderItsKind()
         {
             Open("Hồ sơ trễ hạn", "Hồ sơ trễ hẹn");
@@ -124,6 +140,15 @@ namespace VelvoMex.Tests
         }
 
         string[] Rows() => System.Text.RegularExpressions.Regex.Matches(Screen = Phone.Show(), tag + "-(\\d\\d)").Select(m => m.Groups[1].Value).ToArray();
+
+        [Fact]
+        public void AReportTransferredByDecisionShowsWhatWasTransferred()
+        {
+            lock (Store) Add(9, tag)["NoiDungChuyenQuyetDinh"] = "Chuyển Đội trật tự " + tag;
+            Tap("Phản ánh\nhiện trường"); Tap("Xem các phản ánh đã gửi");
+            Img("forward.png");
+            Assert.Contains("Nội dung chuyển: Chuyển Đội trật tự " + tag, Screen);
+        }
 
         [Fact]
         public void J04_FollowUpLikeAndSatisfiedAreStoredAndAPushOpensTheSameReport()
