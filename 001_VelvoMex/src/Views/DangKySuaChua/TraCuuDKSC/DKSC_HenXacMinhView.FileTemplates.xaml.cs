@@ -5,22 +5,22 @@ namespace VelvoMex.Views.DangKySuaChua.TraCuuDKSC
 {
 	public partial class DKSC_HenXacMinhView : ContentPage
 	{
-		private object LoadItemTemplate() => new bp { root = this, parentValues = new object[] { listDKSC, this } }.LoadDataTemplate();
+		private object LoadItemTemplate() => new DKSCItemTemplate { root = this, parentValues = new object[] { listDKSC, this } }.LoadDataTemplate();
 
-		private sealed partial class bp
+		private sealed partial class DKSCItemTemplate
 		{
 			internal DKSC_HenXacMinhView root;
 			internal object[] parentValues;
 		}
 
-		private sealed class bq
+		private sealed class FileDinhKemTemplate
 		{
 			internal DKSC_HenXacMinhView root;
 			internal object[] parentValues;
 			internal object LoadDataTemplate() => root.CreateTapTinDinhKiemTemplate().CreateContent();
 		}
 
-		private sealed class br
+		private sealed class FileXacMinhTemplate
 		{
 			internal DKSC_HenXacMinhView root;
 			internal object[] parentValues;

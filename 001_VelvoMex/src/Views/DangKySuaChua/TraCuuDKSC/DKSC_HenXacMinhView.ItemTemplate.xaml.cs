@@ -11,7 +11,7 @@ namespace VelvoMex.Views.DangKySuaChua.TraCuuDKSC
 {
     public partial class DKSC_HenXacMinhView : ContentPage
     {
-        private sealed partial class bp
+        private sealed partial class DKSCItemTemplate
         {
             /// <summary>
             /// Builds one list cell in code: sender, address, content, send date, appointment note,
@@ -85,7 +85,7 @@ namespace VelvoMex.Views.DangKySuaChua.TraCuuDKSC
                 // "LstFileXacMinh"; the property names differ in case and must match the item
                 // model exactly, since a wrong path simply binds nothing.
                 fileList.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("fileDinhKems"));
-                var fileLoader = new bq { root = root };
+                var fileLoader = new FileDinhKemTemplate { root = root };
                 var fileTemplate = new DataTemplate(fileLoader.LoadDataTemplate);
                 // The nested template receives this cell's chain of parents, innermost first,
                 // followed by this loader's own parentValues, so nested item templates see the
@@ -108,7 +108,7 @@ namespace VelvoMex.Views.DangKySuaChua.TraCuuDKSC
                 }
                 verifiedFileList.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsShowItemFile_XM"));
                 verifiedFileList.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("LstFileXacMinh"));
-                var verifiedLoader = new br { root = root };
+                var verifiedLoader = new FileXacMinhTemplate { root = root };
                 var verifiedTemplate = new DataTemplate(verifiedLoader.LoadDataTemplate);
                 verifiedLoader.parentValues = WithParents(verifiedTemplate, verifiedFileList, infoStack, mainGrid, outerFrame, cell);
                 BindableLayout.SetItemTemplate(verifiedFileList, verifiedTemplate);
