@@ -375,8 +375,7 @@ namespace VelvoMex.CustomLayout
             var source = ItemVPTTSource?.URL1;
             if (XemMediaTapped != null && !string.IsNullOrEmpty(source))
             {
-                object tuple = new { Vitri = 0, Url = source };
-                XemMediaTapped?.Execute(tuple);
+                XemMediaTapped?.Execute(new { Vitri = 0, Url = source });
             }
         }
 
@@ -385,8 +384,7 @@ namespace VelvoMex.CustomLayout
             var source = ItemVPTTSource?.URL2;
             if (XemMediaTapped != null && !string.IsNullOrEmpty(source))
             {
-                object tuple = new { Vitri = 1, Url = source };
-                XemMediaTapped?.Execute(tuple);
+                XemMediaTapped?.Execute(new { Vitri = 1, Url = source });
             }
         }
 
@@ -395,8 +393,7 @@ namespace VelvoMex.CustomLayout
             var source = ItemVPTTSource?.URL3;
             if (XemMediaTapped != null && !string.IsNullOrEmpty(source))
             {
-                object tuple = new { Vitri = 2, Url = source };
-                XemMediaTapped?.Execute(tuple);
+                XemMediaTapped?.Execute(new { Vitri = 2, Url = source });
             }
         }
 

@@ -101,11 +101,11 @@ namespace VelvoMex.ViewModels.ANTT
                     {
                         // HinhAnhToiPham holds several files in one string, split and prefixed
                         // with Url_Web.
-                        var t = _common.SplitStringToListFile(Chitiet.HinhAnhToiPham, null, _connectAPI.Url_Web);
-                        if (t?.Count > 0)
-                            for (int n = 0; n < t.Count; n++)
+                        var urls = _common.SplitStringToListFile(Chitiet.HinhAnhToiPham, null, _connectAPI.Url_Web);
+                        if (urls?.Count > 0)
+                            for (int n = 0; n < urls.Count; n++)
                             {
-                                ArrImage.Add(new ArrayImage() { ID = n + 1, ImageURL = t[n] });
+                                ArrImage.Add(new ArrayImage() { ID = n + 1, ImageURL = urls[n] });
                             }
                     }
                 }

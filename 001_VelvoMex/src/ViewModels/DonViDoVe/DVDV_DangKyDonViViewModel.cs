@@ -437,7 +437,7 @@ namespace VelvoMex.ViewModels.DonViDoVe
             List<Camera_FilePicker> _data = index == "1" ? _listTapTin_KD : _listTapTin_NL;
             if (_data != null && _data.Count > 0)
             {
-                NavigationParameters _paramerter = new NavigationParameters();
+                NavigationParameters _parameter = new NavigationParameters();
                 List<string> _baseImg = new List<string>();
                 foreach (var items in _data)
                 {
@@ -446,10 +446,10 @@ namespace VelvoMex.ViewModels.DonViDoVe
                     string load = items.IsFile == false ? items.IMGShow : _connectAPI.Url_Web + items.UrlIMG;
                     _baseImg.Add(load);
                 }
-                _paramerter.Add("ImgURL", _baseImg);
+                _parameter.Add("ImgURL", _baseImg);
                 // The viewer opens at file.ID, which relies on IDs matching list positions.
-                _paramerter.Add("Pos", file.ID);
-                await NavigationService.NavigateAsync(new Uri("/ViewMedia", UriKind.Relative), _paramerter);
+                _parameter.Add("Pos", file.ID);
+                await NavigationService.NavigateAsync(new Uri("/ViewMedia", UriKind.Relative), _parameter);
             }
         }
         #endregion

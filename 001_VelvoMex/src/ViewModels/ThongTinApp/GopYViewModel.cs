@@ -59,9 +59,9 @@ namespace VelvoMex.ViewModels.ThongTinApp
                     _common.ShowLoading();
                     // The name and phone number are sent as one "name - phone" string along with
                     // the content.
-                    var byt = HoTen + " - " + SoDT;
+                    var thongTinNguoiGui = HoTen + " - " + SoDT;
                     
-                    var res = await _connectAPI.GuiGopY(byt, NoiDung);
+                    var res = await _connectAPI.GuiGopY(thongTinNguoiGui, NoiDung);
                     // Any positive result counts as success. Zero or a negative result shows the
                     // retry alert and keeps the form open.
                     if (res > 0)

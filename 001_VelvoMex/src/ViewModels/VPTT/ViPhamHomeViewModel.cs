@@ -182,14 +182,12 @@ namespace VelvoMex.ViewModels.VPTT
                 // in settings. InsertToken is sent again on every non-back visit.
                 if (String.IsNullOrEmpty(_appSetting.Token))
                 {
-                    var x = await DependencyService.Get<IGetToken>().Get_Token(_connectAPI.senderID);
-                    _appSetting.Token = x;
+                    _appSetting.Token = await DependencyService.Get<IGetToken>().Get_Token(_connectAPI.senderID);
                 }
 
                 if (String.IsNullOrEmpty(_appSetting.Imei))
                 {
-                    var y = await DependencyService.Get<IDevice>().GetIdentifier();
-                    _appSetting.Imei = y;
+                    _appSetting.Imei = await DependencyService.Get<IDevice>().GetIdentifier();
                 }
 
                 // Either lookup may yield an empty value. Registration is then skipped and retried

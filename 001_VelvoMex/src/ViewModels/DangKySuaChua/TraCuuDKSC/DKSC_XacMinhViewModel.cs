@@ -286,19 +286,19 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                 // The first page is fetched outside OnLoadMore, so the collection is created empty
                 // and filled here.
                 var current = DSDaGui;
-                var asd = await _connectAPI.ThongTinCongTrinh_GetAllByImei(_search);
+                var data = await _connectAPI.ThongTinCongTrinh_GetAllByImei(_search);
                 if (current != DSDaGui)
                 {
                     return;
                 }
-                if (asd != null)
+                if (data != null)
                 {
-                    DSDaGui.AddRange(asd);
+                    DSDaGui.AddRange(data);
                 }
-                IsPhanTrang = (asd?.Count >= 10);
+                IsPhanTrang = (data?.Count >= 10);
                 // The lifted comparison is false for a null result, so a failed or empty fetch
                 // shows the no-data state.
-                IsHaveData = (asd?.Count > 0);
+                IsHaveData = (data?.Count > 0);
                 IsLoadShimmer = false;
             }
             catch (Exception ex)
@@ -395,14 +395,14 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
         private async void XemMedia(int pos, List<Camera_FilePicker> camera_FilePicker)
         {
             var navigationParams = new NavigationParameters();
-            var fileLisst = new List<string>();
+            var fileList = new List<string>();
 
             foreach (var item in camera_FilePicker)
             {
-                fileLisst.Add(_connectAPI.Url_Web + "/" + item.UrlIMG.TrimStart('/'));
+                fileList.Add(_connectAPI.Url_Web + "/" + item.UrlIMG.TrimStart('/'));
             }
 
-            navigationParams.Add("ImgURL", fileLisst);
+            navigationParams.Add("ImgURL", fileList);
             // The tapped file's PicID is passed as "Pos" unchanged.
             navigationParams.Add("Pos", pos);
 

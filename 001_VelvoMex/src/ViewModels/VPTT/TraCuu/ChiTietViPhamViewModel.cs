@@ -57,7 +57,7 @@ namespace VelvoMex.ViewModels.VPTT.TraCuu
                 NavigationParameters xParams = new NavigationParameters();
                 // Position comes from the tapped item, so the viewer opens on that image; it is
                 // read before the list is built and is not adjusted when earlier URLs are empty.
-                int? t = (int?)_common.GetValObjDy(url, "Vitri");
+                int? viTri = (int?)_common.GetValObjDy(url, "Vitri");
                 string m = (string)_common.GetValObjDy(url, "Url");
 
                 List<string> arr = new List<string>();
@@ -82,7 +82,7 @@ namespace VelvoMex.ViewModels.VPTT.TraCuu
                 xParams.Add("ImgURL", arr);
                 xParams.Add("Loai", "Link");
 
-                xParams.Add("Pos", t);
+                xParams.Add("Pos", viTri);
                 await NavigationService.NavigateAsync("ViewMedia", xParams);
 
                 IsBusy = false;
