@@ -40,7 +40,7 @@ namespace VelvoMex.Tests
         string Open(string kind, string type) { Tap("Phản ánh\nhiện trường"); Tap(kind); return Tap(type); }
 
         [Fact]
-        public void J01_ReportWithAPhotoAndAVideoIsStoredWithTheUploadedPathsAndListed()
+        public void ReportWithAPhotoAndAVideoIsStoredWithTheUploadedPathsAndListed()
         {
             Open("Phản ánh đô thị", "Xả rác nơi công cộng");
             Assert.Contains("Chọn Phường: Phường 3", Screen);
@@ -82,7 +82,7 @@ namespace VelvoMex.Tests
         }
 
         [Fact]
-        public void J02_OverdueDossierComplaintIsStoredAndListedUnderItsKind()
+        public void OverdueDossierComplaintIsStoredAndListedUnderItsKind()
         {
             Open("Hồ sơ trễ hạn", "Hồ sơ trễ hẹn");
             Media(File("hs.png", Png), "Chụp hình");
@@ -117,7 +117,7 @@ namespace VelvoMex.Tests
         }
 
         [Fact]
-        public void J03_SentReportsArePagedFilteredAndDeleted()
+        public void SentReportsArePagedFilteredAndDeleted()
         {
             for (int i = 0; i < 21; i++) Add(i < 3 ? 3 : 1, $"{tag}-{i:00}", -i, i % 4 == 0 ? 2 : 1, i % 2 == 0 ? 102 : 101);
             Tap("Phản ánh\nhiện trường"); Tap("Xem các phản ánh đã gửi");
@@ -151,7 +151,7 @@ namespace VelvoMex.Tests
         }
 
         [Fact]
-        public void J04_FollowUpLikeAndSatisfiedAreStoredAndAPushOpensTheSameReport()
+        public void FollowUpLikeAndSatisfiedAreStoredAndAPushOpensTheSameReport()
         {
             var v = Add(3, tag);
             Tap("Phản ánh\nhiện trường"); Tap("Xem các phản ánh đã gửi");
@@ -185,7 +185,7 @@ namespace VelvoMex.Tests
         }
 
         [Fact]
-        public void J05_PublicLookupFiltersByDateAndOpensTheDetailWithItsMediaAndLike()
+        public void PublicLookupFiltersByDateAndOpensTheDetailWithItsMediaAndLike()
         {
             Add(5, tag + "-moi", 0, 4); Add(3, tag + "-cu", -120, 4);
             Tap("Phản ánh\nhiện trường");

@@ -33,7 +33,7 @@ namespace VelvoMex.Droid.Services
                 Android.Net.Uri uri;
                 Intent intent = new Intent(Intent.ActionView);
                 var file = new Java.IO.File(System.IO.Path.Combine(Forms.Context.FilesDir.Path, filepath));
-                if ((int)Build.VERSION.SdkInt >= 24)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
                 {
                     // The authority must match the FileProvider declared for this package, and the
                     // file must lie under its configured paths, or this throws.
