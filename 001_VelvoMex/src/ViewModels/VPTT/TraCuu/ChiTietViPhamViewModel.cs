@@ -58,7 +58,6 @@ namespace VelvoMex.ViewModels.VPTT.TraCuu
                 // Position comes from the tapped item, so the viewer opens on that image; it is
                 // read before the list is built and is not adjusted when earlier URLs are empty.
                 int? viTri = (int?)_common.GetValObjDy(url, "Vitri");
-                string m = (string)_common.GetValObjDy(url, "Url");
 
                 List<string> arr = new List<string>();
 
