@@ -325,14 +325,10 @@ namespace VelvoMex.Services.ApiConnect
                 message.Content = new CustomFormUrlEncodedContent(data);
                 message.Headers.Add(HttpRequestHeader.Authorization.ToString(), $"Bearer {ConnectAPI.AccessToken}");
                 var httpResponse = await _httpClient.SendAsync(message);
-                var response = new HttpResponse()
+                var content = httpResponse.StatusCode == HttpStatusCode.OK ? await httpResponse.Content.ReadAsStringAsync() : string.Empty;
+                if (!string.IsNullOrEmpty(content))
                 {
-                    Code = httpResponse.StatusCode,
-                    Content = httpResponse.StatusCode == HttpStatusCode.OK ? await httpResponse.Content.ReadAsStringAsync() : string.Empty
-                };
-                if (!string.IsNullOrEmpty(response.Content))
-                {
-                    TokenAccessModel tokenAccess = JsonConvert.DeserializeObject<TokenAccessModel>(response.Content);
+                    TokenAccessModel tokenAccess = JsonConvert.DeserializeObject<TokenAccessModel>(content);
                     if (tokenAccess != null && string.IsNullOrEmpty(tokenAccess.Error))
                     {
                         ConnectAPI.AccessToken = tokenAccess.AccessToken;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using VelvoMex.Commons;
 using VelvoMex.Commons.Settings;
 using VelvoMex.Models;
@@ -434,15 +435,7 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                     IsBusy = true;
                     if (obj != null)
                     {
-                        var owner = _dsDaGuiItem;
-                        foreach (var ct in DSDaGui)
-                        {
-                            if (ct.fileDinhKems != null && ct.fileDinhKems.Contains(obj))
-                            {
-                                owner = ct;
-                                break;
-                            }
-                        }
+                        var owner = DSDaGui?.FirstOrDefault(x => x.fileDinhKems != null && x.fileDinhKems.Contains(obj)) ?? _dsDaGuiItem;
                         XemMedia(int.Parse(obj.PicID.ToString()), owner.fileDinhKems);
                     }
                     IsBusy = false;

@@ -24,7 +24,6 @@ namespace VelvoMex.ViewModels.DichVuCong.NopHoSo
         /// driven only by IsActive and search.
         /// </summary>
         private bool IsLoadData = true;
-        private int _loadVersion;
         public HoSo_DanhSachTuVanViewModel(INavigationService navigationService, ICommon common, IAppSettings appSettings)
         : base(navigationService, common, appSettings)
         {
@@ -206,7 +205,6 @@ namespace VelvoMex.ViewModels.DichVuCong.NopHoSo
         /// </summary>
         private async void InitData()
         {
-            int version = ++_loadVersion;
             try
             {
                 IsLoadingInit = true;
@@ -235,8 +233,9 @@ namespace VelvoMex.ViewModels.DichVuCong.NopHoSo
                     OnCanLoadMore = () => IsPhanTrang
                 };
 
+                var ds = DanhSachDonViDoVe;
                 var listData = await _connectAPI.DVC_ChuDauTu_DVTK_DaChon(_keyWork, _userName, _pageIndex);
-                if (version != _loadVersion)
+                if (ds != DanhSachDonViDoVe)
                 {
                     return;
                 }
