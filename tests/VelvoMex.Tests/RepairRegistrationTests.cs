@@ -104,6 +104,30 @@ namespace VelvoMex.Tests
         }
 
         [Fact]
+        public void AFileAddedOnTheEditPageOpensTheViewerOnItself()
+        {
+            Seed(("Thêm tệp " + tag, 1, 101));
+            TapItem("more_vert"); TapItem("Sửa");
+            Attach(5); Attach(5);
+            Screen = Phone.Tap(10);
+            Assert.StartsWith("=== ← Đính kèm 3/3", Screen);
+        }
+
+        [Fact]
+        public void AVerifiedFileOpensTheFilesOfItsOwnRowWhileALaterRowIsOpen()
+        {
+            string a = "Mở A " + tag, b = "Mở B " + tag;
+            Seed((a, 5, 101), (b, 5, 101));
+            Stored(a)["FileXacMinh"] = "/Upload/DKSC/xmA.png";
+            Stored(b)["FileXacMinh"] = "/Upload/DKSC/xmB.png";
+            Screen = Phone.Tap(2);
+            TapItem("Tệp đính kèm đã xác minh");
+            Screen = Phone.Tap(int.Parse(Regex.Matches(Screen, @"\[(\d+)\] Tệp đính kèm đã xác minh")[1].Groups[1].Value));
+            TapItem("xmA.png");
+            Assert.Contains("(img xmA.png)", Screen);
+        }
+
+        [Fact]
         public void APushWithKeyDKSCOpensThatRegistrationOverTheHomePage()
         {
             Screen = Phone.Do("notify key=DKSC ID=2");

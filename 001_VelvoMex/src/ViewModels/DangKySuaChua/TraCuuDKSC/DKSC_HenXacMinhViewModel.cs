@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Xamarin.Forms;
 using VelvoMex.Models;
 using VelvoMex.Services.InfiniteScrolling;
@@ -405,8 +406,8 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                     IsBusy = true;
 
 
-                    // Opening the file panel also remembers this row, and TapTinDinhKiem reads its
-                    // attachments from it. Closing a panel keeps the last opened row.
+                    // Opening the file panel also remembers this row, which TapTinDinhKiem falls back
+                    // to when no row holds the tapped file. Closing a panel keeps the last opened row.
                     if (obj.IsShowItemFile)
                     {
                         obj.IsShowItemFile = false;
@@ -414,8 +415,6 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                     else
                     {
                         obj.IsShowItemFile = true;
-                        // Only the most recently expanded row is kept. Tapping a file in an older
-                        // row that is still open shows the files of the row expanded last.
                         _dsDaGuiItem = obj;
                     }
                     IsBusy = false;
@@ -455,7 +454,10 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                     if (IsBusy) return;
                     IsBusy = true;
                     if (obj != null)
-                        XemMedia(int.Parse(obj.PicID.ToString()), _dsDaGuiItem.fileDinhKems);
+                    {
+                        var owner = DSDaGui?.FirstOrDefault(x => x.fileDinhKems != null && x.fileDinhKems.Contains(obj)) ?? _dsDaGuiItem;
+                        XemMedia(int.Parse(obj.PicID.ToString()), owner.fileDinhKems);
+                    }
                     IsBusy = false;
                 });
             }
@@ -471,7 +473,10 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
 
                     // Uses the site-verification files, LstFileXacMinh, instead of fileDinhKems.
                     if (obj != null)
-                        XemMedia(int.Parse(obj.PicID.ToString()), _dsDaGuiItem.LstFileXacMinh);
+                    {
+                        var owner = DSDaGui?.FirstOrDefault(x => x.LstFileXacMinh != null && x.LstFileXacMinh.Contains(obj)) ?? _dsDaGuiItem;
+                        XemMedia(int.Parse(obj.PicID.ToString()), owner.LstFileXacMinh);
+                    }
                     IsBusy = false;
                 });
             }

@@ -326,7 +326,7 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
             IsBusy = true;
 
             // Tapping the same item a second time collapses it. Only expanding an item makes it
-            // the source for the attachment commands below.
+            // the fallback for the attachment commands below.
             obj.IsShowItemFile = !obj.IsShowItemFile;
 
             if (obj.IsShowItemFile == true)
@@ -387,7 +387,8 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
 
                 if (obj != null)
                 {
-                    XemMedia(int.Parse(obj.PicID.ToString()), _dsDaGuiItem.LstFileXacMinh);
+                    var owner = DSDaGui?.FirstOrDefault(x => x.LstFileXacMinh != null && x.LstFileXacMinh.Contains(obj)) ?? _dsDaGuiItem;
+                    XemMedia(int.Parse(obj.PicID.ToString()), owner.LstFileXacMinh);
                 }
                 IsBusy = false;
             });

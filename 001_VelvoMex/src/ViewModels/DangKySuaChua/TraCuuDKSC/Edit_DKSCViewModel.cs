@@ -79,8 +79,8 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
         private FileDinhKen LstFile_Temp { get; set; }
         public int HeightListFile { get => _heightListFile; set => SetProperty(ref _heightListFile, value); }
         /// <summary>
-        /// Opens the viewer with every attachment's IMGShow and uses PicID as the starting
-        /// position.
+        /// Opens the viewer with every attachment's IMGShow, starting at the tapped file's place
+        /// in the list.
         /// </summary>
         public Command TapTinDinhKiem => new Command<Camera_FilePicker>((obj) =>
         {
@@ -88,7 +88,7 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                 IsBusy = true;
                 if (obj != null)
                 {
-                    XemMedia(int.Parse(obj.PicID.ToString()), LstFile.ListTapTin);
+                    XemMedia(LstFile.ListTapTin.IndexOf(obj), LstFile.ListTapTin);
                 }
             IsBusy = false;
         });
