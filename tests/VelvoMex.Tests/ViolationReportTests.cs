@@ -82,6 +82,21 @@ namespace VelvoMex.Tests
         }
 
         [Fact]
+        public void ARetriedSlotAfterAnEmptyUploadAddsNoSlotAndThreeFilesAreStored()
+        {
+            Open("Phản ánh đô thị", "Xả rác nơi công cộng");
+            Media(File("empty.png", new byte[0]), "Album");
+            for (int i = 0; i < 3; i++) Media(File("r.png", Png), "Album");
+            Phone.Type("Số nhà", "7 hẻm " + tag);
+            Phone.Type("Nội dung báo cáo", "Rác");
+            Phone.Type("thông tin liên hệ", "0909123456");
+            Tap("GỬI TIN");
+            Tap("Đóng");
+            var v = Assert.Single(Mine());
+            Assert.Equal(3, new[] { v.S("URL1"), v.S("URL2"), v.S("URL3") }.Where(u => !string.IsNullOrEmpty(u)).Distinct().Count());
+        }
+
+        [Fact]
         public void OverdueDossierComplaintIsStoredAndListedUnderItsKind()
         {
             Open("Hồ sơ trễ hạn", "Hồ sơ trễ hẹn");

@@ -189,9 +189,9 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                 
                 if (camRes != null)
                 {
-                    // Add the next empty slot before uploading into this one; AddPic does nothing
-                    // once three slots exist.
-                    AddPic(picid);
+                    // Add the next empty slot before uploading into the last one; a retry in an
+                    // earlier slot adds none, and AddPic does nothing once three slots exist.
+                    if (picid == DanhSachMedia.Count) AddPic(picid);
                     
                     foreach(var item in DanhSachMedia)
                     {
@@ -230,7 +230,7 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
 
                 if (camRes != null)
                 {
-                    AddPic(picid);
+                    if (picid == DanhSachMedia.Count) AddPic(picid);
                     
                     foreach (var item in DanhSachMedia)
                     {
@@ -270,7 +270,7 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                 
                 if (videoRes != null)
                 {
-                    AddPic(picid);
+                    if (picid == DanhSachMedia.Count) AddPic(picid);
                     
                     foreach (var item in DanhSachMedia)
                     {

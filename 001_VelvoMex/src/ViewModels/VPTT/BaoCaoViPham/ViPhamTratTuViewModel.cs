@@ -195,8 +195,9 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
         }
 
         /// <summary>
-        /// AddPic(picid) appends the next empty slot (PicID picid + 1) before this one is filled,
-        /// so there is always a free slot until the list holds three.
+        /// When the last slot is filled, AddPic(picid) first appends the next empty slot (PicID
+        /// picid + 1), so there is always a free slot until the list holds three; a retry in an
+        /// earlier slot adds none.
         /// </summary>
         private async void TakePhoto(int picid)
         {
@@ -205,7 +206,7 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                 var CamRes = await _common.TakePhoto();
                 if (CamRes != null)
                 {
-                    AddPic(picid);
+                    if (picid == DanhSachMedia.Count) AddPic(picid);
 
                     foreach (var item in DanhSachMedia)
                     {
@@ -242,7 +243,7 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                 var CamRes = await _common.PickPhoto();
                 if (CamRes != null)
                 {
-                    AddPic(picid);
+                    if (picid == DanhSachMedia.Count) AddPic(picid);
 
                     foreach (var item in DanhSachMedia)
                     {
@@ -279,7 +280,7 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                 var VideoRes = await _common.TakeVideo();
                 if (VideoRes != null)
                 {
-                    AddPic(picid);
+                    if (picid == DanhSachMedia.Count) AddPic(picid);
                     foreach (var item in DanhSachMedia)
                     {
                         if (item.PicID == picid)
