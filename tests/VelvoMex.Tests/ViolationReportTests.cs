@@ -38,6 +38,13 @@ namespace VelvoMex.Tests
             Screen = Phone.Tap(t.FindIndex(t.FindIndex(x => x.Text?.Contains(after) == true), x => x.Text == $"(img {file})") + 1);
         }
         string Open(string kind, string type) { Tap("Phản ánh\nhiện trường"); Tap(kind); return Tap(type); }
+        // Fills the place, content and contact, sends, closes the answer and returns the one report stored.
+        JsonObject Send(string place)
+        {
+            Phone.Type("Số nhà", place); Phone.Type("Nội dung báo cáo", "Rác"); Phone.Type("thông tin liên hệ", "0909123456");
+            Tap("GỬI TIN"); Tap("Đóng");
+            return Assert.Single(Mine());
+        }
 
         [Fact]
         public void ReportWithAPhotoAndAVideoIsStoredWithTheUploadedPathsAndListed()
@@ -71,12 +78,7 @@ namespace VelvoMex.Tests
             Open("Phản ánh đô thị", "Xả rác nơi công cộng");
             Phone.Type("Chọn Phường", "Phường 1");
             Media(File("w.png", Png), "Album");
-            Phone.Type("Số nhà", "12 hẻm " + tag);
-            Phone.Type("Nội dung báo cáo", "Rác");
-            Phone.Type("thông tin liên hệ", "0909123456");
-            Tap("GỬI TIN");
-            Tap("Đóng");
-            var v = Assert.Single(Mine());
+            var v = Send("12 hẻm " + tag);
             Assert.Equal(101, v.L("PhuongID"));
             Assert.Null(v.S("TenDuong"));
         }
@@ -87,12 +89,7 @@ namespace VelvoMex.Tests
             Open("Phản ánh đô thị", "Xả rác nơi công cộng");
             Media(File("empty.png", new byte[0]), "Album");
             for (int i = 0; i < 3; i++) Media(File("r.png", Png), "Album");
-            Phone.Type("Số nhà", "7 hẻm " + tag);
-            Phone.Type("Nội dung báo cáo", "Rác");
-            Phone.Type("thông tin liên hệ", "0909123456");
-            Tap("GỬI TIN");
-            Tap("Đóng");
-            var v = Assert.Single(Mine());
+            var v = Send("7 hẻm " + tag);
             Assert.Equal(3, new[] { v.S("URL1"), v.S("URL2"), v.S("URL3") }.Where(u => !string.IsNullOrEmpty(u)).Distinct().Count());
         }
 
