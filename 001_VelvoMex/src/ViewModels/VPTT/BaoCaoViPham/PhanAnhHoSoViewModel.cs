@@ -189,9 +189,9 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                 
                 if (camRes != null)
                 {
-                    // Add the next empty slot before uploading into the last one; a retry in an
-                    // earlier slot adds none, and AddPic does nothing once three slots exist.
-                    if (picid == DanhSachMedia.Count) AddPic(picid);
+                    // Add the next empty slot before uploading into this one; AddPic does nothing
+                    // once three slots exist, or when this is not the last slot (a retry).
+                    AddPic(picid);
                     
                     foreach(var item in DanhSachMedia)
                     {
@@ -230,7 +230,7 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
 
                 if (camRes != null)
                 {
-                    if (picid == DanhSachMedia.Count) AddPic(picid);
+                    AddPic(picid);
                     
                     foreach (var item in DanhSachMedia)
                     {
@@ -270,7 +270,7 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                 
                 if (videoRes != null)
                 {
-                    if (picid == DanhSachMedia.Count) AddPic(picid);
+                    AddPic(picid);
                     
                     foreach (var item in DanhSachMedia)
                     {
@@ -351,7 +351,7 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                     if (DanhSachMedia[i].PicID == picid)
                     {
                         DanhSachMedia.RemoveAt(i);
-                        AddPic(picid);
+                        AddPic(DanhSachMedia.Count);
                     }   
                 }
                 else
@@ -376,8 +376,8 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
             // one.
             picid++;
             
-            // Hard cap of three media slots.
-            if(DanhSachMedia.Count == 3) return;
+            // Hard cap of three media slots; only the last slot gets a new one after it.
+            if(DanhSachMedia.Count == 3 || picid != DanhSachMedia.Count + 1) return;
             
             DanhSachMedia.Add(new CameraModel()
             {

@@ -195,9 +195,9 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
         }
 
         /// <summary>
-        /// When the last slot is filled, AddPic(picid) first appends the next empty slot (PicID
-        /// picid + 1), so there is always a free slot until the list holds three; a retry in an
-        /// earlier slot adds none.
+        /// AddPic(picid) appends the next empty slot (PicID picid + 1) before this one is filled,
+        /// so there is always a free slot until the list holds three; a retry in an earlier slot
+        /// adds none.
         /// </summary>
         private async void TakePhoto(int picid)
         {
@@ -206,7 +206,7 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                 var CamRes = await _common.TakePhoto();
                 if (CamRes != null)
                 {
-                    if (picid == DanhSachMedia.Count) AddPic(picid);
+                    AddPic(picid);
 
                     foreach (var item in DanhSachMedia)
                     {
@@ -243,7 +243,7 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                 var CamRes = await _common.PickPhoto();
                 if (CamRes != null)
                 {
-                    if (picid == DanhSachMedia.Count) AddPic(picid);
+                    AddPic(picid);
 
                     foreach (var item in DanhSachMedia)
                     {
@@ -280,7 +280,7 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                 var VideoRes = await _common.TakeVideo();
                 if (VideoRes != null)
                 {
-                    if (picid == DanhSachMedia.Count) AddPic(picid);
+                    AddPic(picid);
                     foreach (var item in DanhSachMedia)
                     {
                         if (item.PicID == picid)
@@ -363,7 +363,7 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
                     if (DanhSachMedia[count].PicID == picid)
                     {
                         DanhSachMedia.RemoveAt(count);
-                        AddPic(picid);
+                        AddPic(DanhSachMedia.Count);
                     }
                 }
                 else
@@ -380,13 +380,13 @@ namespace VelvoMex.ViewModels.VPTT.BaoCaoViPham
         }
 
         /// <summary>
-        /// picid is the ID of the slot just used; the new slot gets the next number. Never grows
-        /// past three slots.
+        /// picid is the ID of the slot just used; the new slot gets the next number. Adds none
+        /// unless that slot is the last, and never grows past three slots.
         /// </summary>
         private void AddPic(int picid)
         {
             picid++;
-            if (DanhSachMedia.Count == 3) return;
+            if (DanhSachMedia.Count == 3 || picid != DanhSachMedia.Count + 1) return;
             DanhSachMedia.Add(new CameraModel() { PicID = picid, IMGShow = "camera.png" });
         }
 
