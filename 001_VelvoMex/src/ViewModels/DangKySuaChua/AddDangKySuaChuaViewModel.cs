@@ -470,7 +470,7 @@ namespace VelvoMex.ViewModels.DangKySuaChua
                 {
                     var dmFile = LstFile.Where(x => x.keyID == file.keyID).FirstOrDefault();
                     dmFile.IsUpload = true;
-                    var data = new List<Camera_FilePicker>();
+                    var data = dmFile.ListTapTin ?? new List<Camera_FilePicker>();
                     foreach (MediaFileResult photo in photos)
                     {
                         if (photo != null)

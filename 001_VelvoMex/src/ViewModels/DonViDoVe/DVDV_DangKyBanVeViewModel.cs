@@ -335,7 +335,7 @@ namespace VelvoMex.ViewModels.DonViDoVe
                 if (value != null)
                 {
                     IsUpload = true;
-                    var listFile = new List<Camera_FilePicker>();
+                    var listFile = ListTapTin ?? new List<Camera_FilePicker>();
                     foreach (var item in value)
                     {
                         if (item != null)

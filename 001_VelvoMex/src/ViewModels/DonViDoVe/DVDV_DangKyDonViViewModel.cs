@@ -399,7 +399,7 @@ namespace VelvoMex.ViewModels.DonViDoVe
                 IList<MediaFileResult> photo = await _common.PickMultiPhotosAsync();
                 if (photo != null)
                 {
-                    List<Camera_FilePicker> _dataTapTIn = new List<Camera_FilePicker>();
+                    List<Camera_FilePicker> _dataTapTIn = (index == "1" ? ListTapTin_KD : ListTapTin_NL) ?? new List<Camera_FilePicker>();
                     foreach (MediaFileResult item in photo)
                     {
                         if (item != null)

@@ -235,7 +235,7 @@ namespace VelvoMex.ViewModels.DangKySuaChua.TraCuuDKSC
                 if (AllIMG != null)
                 {
                     LstFile.IsUpload = true;
-                    var ListMedialFile = new List<Camera_FilePicker>();
+                    var ListMedialFile = LstFile.ListTapTin ?? new List<Camera_FilePicker>();
                     foreach (var item in AllIMG)
                     {
                         if (item != null)

@@ -466,7 +466,7 @@ namespace VelvoMex.ViewModels.DichVuCong.NopHoSo
                 {
                     var _fileID = LstFile.Where(x => x.ID == file.ID).FirstOrDefault();
                     _fileID.IsUpload = true;
-                    List<Camera_FilePicker> DocsList_Temp = new List<Camera_FilePicker>();
+                    List<Camera_FilePicker> DocsList_Temp = _fileID.ListTapTin ?? new List<Camera_FilePicker>();
 
                     foreach (var item in gt)
                     {
@@ -474,7 +474,7 @@ namespace VelvoMex.ViewModels.DichVuCong.NopHoSo
                         {
                             // Each upload appends to the same slot list and returns it, so keeping
                             // the last result keeps every file; if all picks are null the slot
-                            // ends with an empty list.
+                            // keeps the files it had.
                             DocsList_Temp = await UploadFile(file, item.Path, false, null, item.DataArray);
                         }
                     }
