@@ -301,7 +301,8 @@ namespace VelvoMex.ViewModels.VPTT.TraCuu
             try
             {
                 ObservableCollection<ListLoaiViPham> dmlvp = await _connectAPI.GetLoaiViPham(loaivp);
-                if (dmlvp?.Count > 0)
+                // A reply for a category that is no longer selected is dropped.
+                if (dmlvp?.Count > 0 && loaivp == _loaipa)
                 {
                     foreach (var item in dmlvp)
                     {
@@ -438,9 +439,10 @@ namespace VelvoMex.ViewModels.VPTT.TraCuu
             {
                 var dmduongs =
                     await _connectAPI.GetDuong(phuongId.ToString());
-                if (dmduongs != null)
+                if (dmduongs != null && phuongId == PhuongItem?.PhuongID)
                 {
-                    // The search starts before DmDuongs is replaced.
+                    // The search starts before DmDuongs is replaced; a reply for a ward that is no
+                    // longer selected is dropped.
                     GetDsTraCuuViPham();
                     DmDuongs = dmduongs;
                 }
